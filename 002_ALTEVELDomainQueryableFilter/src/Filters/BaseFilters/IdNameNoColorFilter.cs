@@ -1,0 +1,27 @@
+using ALTEVEL.Domain.QueryableFilter.FieldTypeFilters;
+
+namespace ALTEVEL.Domain.QueryableFilter.Filters.BaseFilters
+{
+    /// <summary>
+    /// Adds a color condition to the id/name/number filter.
+    /// </summary>
+    public class IdNameNoColorFilter : IdNameNoFilter
+    {
+        public IdNameNoColorFilter(SortOptions sortoptions) : base(sortoptions)
+        {
+            
+        }
+
+        /// <summary>
+        /// Hides the base CheckNulls rather than overriding it. This version runs only when the
+        /// call is made through an IdNameNoColorFilter reference.
+        /// </summary>
+        public void CheckNulls()
+        {
+            base.CheckNulls();
+            Color = Color ?? new StringsFilter(_sortOptions);
+        }
+
+        public StringsFilter Color { get; set; }
+    }
+}

@@ -1,0 +1,53 @@
+using Fenrelor.App.Interfaces;
+using System.Globalization;
+using System.Threading;
+namespace Fenrelor.App.Droid.Dependency
+{
+    public class LocalizeService : ILocalize
+    {
+        public CultureInfo GetDefaultCultureInfo()
+        {
+            var androidLocale = Java.Util.Locale.Default; // is like "de_DE"
+            // .NET culture names use a hyphen instead of the underscore in Java locales.
+            var netLanguage = androidLocale.ToString().Replace("_", "-"); // turns it into "de-DE"
+            var ci = new CultureInfo(netLanguage);
+            return ci;
+        }
+
+        public CultureInfo GetCurrentCultureInfo()
+        {
+            var ci = Thread.CurrentThread.CurrentUICulture;
+            return ci;
+        }
+
+        public void SetLocale()
+        {
+            var androidLocale = Java.Util.Locale.Default; // is like "de_DE"
+            var netLanguage = androidLocale.ToString().Replace("_", "-"); // turns it into "de-DE"
+
+            SetLocale(netLanguage);
+        }
+
+        /// <summary>
+        /// An invalid or unknown culture name falls back to the device's default culture.
+        /// </summary>
+        public void SetLocale(string locale)
+        {
+            CultureInfo localeCultureInfo;
+
+            try
+            {
+                localeCultureInfo = new CultureInfo(locale);
+            }
+            catch
+            {
+                localeCultureInfo = GetDefaultCultureInfo();
+            }
+
+            // Both must be set: CurrentCulture governs number and date formatting, and
+            // CurrentUICulture governs resource lookup. Only the calling thread is affected.
+            Thread.CurrentThread.CurrentCulture = localeCultureInfo;
+            Thread.CurrentThread.CurrentUICulture = localeCultureInfo;
+        }
+    }    
+}

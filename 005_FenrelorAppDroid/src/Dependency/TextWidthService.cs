@@ -1,0 +1,48 @@
+using System.Diagnostics.CodeAnalysis;
+
+using Android.Content.Res;
+using Android.Graphics;
+using Android.Widget;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using DisplayMetrics = Android.Util.DisplayMetrics;
+using Fenrelor.App.Interfaces;
+using Fenrelor.App.Droid.Dependency;
+
+namespace Fenrelor.App.Droid.Dependency
+{
+    public class TextWidthService : ITextWidthService
+    {
+        public double CalculateWidth(Label label)
+        {
+            if (label is null)
+            {
+                return 0;
+            }
+
+            Rect rect = new Rect();
+            // A throwaway TextView supplies a Paint for measuring only; it uses the default text
+            // size, not the label's font size or family.
+            TextView view = new TextView(Forms.Context);
+            view.Paint.GetTextBounds(label.Text, 0, label.Text?.Length ?? 0, rect);
+
+            // Converts measured pixels to scaled units; e.g. 90 px at ScaledDensity 3 gives 30.
+            return rect.Width() / Android.Content.Res.Resources.System.DisplayMetrics.ScaledDensity;
+        }
+
+        private IVisualElementRenderer GetOrCreateRenderer(VisualElement visualElement)
+        {
+            // Reuses the element's existing renderer, creating and attaching one only when none is
+            // set.
+            IVisualElementRenderer renderer = Platform.GetRenderer(visualElement);
+            if (renderer is null)
+            {
+                renderer = Platform.CreateRenderer(visualElement);
+                Platform.SetRenderer(visualElement, renderer);
+            }
+
+            return renderer;
+        }
+    }
+}

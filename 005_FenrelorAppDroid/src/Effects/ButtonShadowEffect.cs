@@ -1,0 +1,42 @@
+using System.Linq;
+using Android.Content;
+using Android.Widget;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Fenrelor.App.Controls;
+
+namespace Fenrelor.App.Droid.Effects
+{
+    public class ButtonShadowEffect : PlatformEffect
+    {
+        protected override void OnAttached()
+        {
+            try
+            {
+                // If Control is not a native Button, button is null and the catch silently absorbs
+                // the failure.
+                Android.Widget.Button button = this.Control as Android.Widget.Button;
+
+                var shadowEffect = (Fenrelor.App.Controls.ShadowEffect)Element.Effects.FirstOrDefault(e => e is Fenrelor.App.Controls.ShadowEffect);
+                if (shadowEffect != null)
+                {
+                    var radius = shadowEffect.Radius;
+                    var distanceX = shadowEffect.DistanceX;
+                    var distanceY = shadowEffect.DistanceY;
+                    var color = shadowEffect.Color.ToAndroid();
+                    // Unlike LabelShadowEffect, the distances are passed in raw pixels without
+                    // density scaling.
+                    button.SetShadowLayer(radius, distanceX, distanceY, color);
+                }
+            }
+            catch
+            {
+
+            }
+        }
+
+        protected override void OnDetached()
+        {
+        }
+    }
+}
