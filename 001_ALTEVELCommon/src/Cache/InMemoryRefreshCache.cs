@@ -42,12 +42,12 @@ namespace ALTEVEL.Common.Cache
 
         public void Set(string key, object value)
         {
-            // Set stores the key unchanged, while GetOrAddObject and Remove lowercase keys, so
-            // mixed-case keys written here are not read back there.
-            lock (GetLockObject(key))
+            // Stores a wrapper under the lowercased key, as GetOrAddObject and Remove read it.
+            var cacheKey = GetCacheKey(key);
+            lock (GetLockObject(cacheKey))
             {
-                _cache.Set(key, value);
-                _cacheItemRemovedAction?.Invoke(key);
+                _cache.Set(cacheKey, new InMemoryRefreshCacheDataWrapper(value, GetExpiration()));
+                _cacheItemRemovedAction?.Invoke(cacheKey);
             }
         }
 

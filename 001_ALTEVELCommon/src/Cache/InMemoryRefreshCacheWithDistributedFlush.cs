@@ -59,7 +59,7 @@ namespace ALTEVEL.Common.Cache
             // message fail this check and it is ignored.
             var messageSplit = message.Split(':');
 
-            if (messageSplit.Length != 2 || messageSplit[0] == InstanceIdentifier) //Don't remove cacheKeys from ourself (this instance updated it, so it's up to date)
+            if (messageSplit.Length != 2 || string.Equals(messageSplit[0], InstanceIdentifier, StringComparison.OrdinalIgnoreCase)) //Don't remove cacheKeys from ourself (this instance updated it, so it's up to date)
             {
                 _logger.LogDebug("{instanceIdentifier}: ignoring CacheKey update ({message})", InstanceIdentifier, message);
                 return;

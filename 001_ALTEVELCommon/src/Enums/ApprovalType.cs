@@ -8,6 +8,7 @@ namespace ALTEVEL.Common.Enums
         NeedsApproval,
         CurrentlyApproved,
         CurrentlyDenied,
-        WithoutApprovalStatus
+        WithoutApprovalStatus,
+        NotRequired
     }
 }

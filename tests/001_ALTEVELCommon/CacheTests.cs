@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using ALTEVEL.Common.Cache;
+using ALTEVEL.Common.PubSub;
+using Microsoft.Extensions.Logging.Abstractions;
+using Xunit;
+
+namespace Enterprise.Tests.Common
+{
+    public class CacheTests
+    {
+        [Fact]
+        public void GetOrAdd_CachesGeneratedValue_SetIsReadBack_RemoveRegenerates()
+        {
+            var cache = new InMemoryRefreshCache();
+
+            Assert.Equal(1, cache.GetOrAdd("Key", () => 1));
+            Assert.Equal(1, cache.GetOrAdd("key", () => 2));
+
+            cache.Set("KEY", 5);
+            Assert.Equal(5, cache.GetOrAdd("key", () => 3));
+
+            cache.Remove("Key");
+            Assert.Equal(4, cache.GetOrAdd("key", () => 4));
+        }
+
+        [Fact]
+        public void GetOrAdd_DueRefresh_ReturnsOldValueAndBringsNew()
+        {
+            var cache = new InMemoryRefreshCache { CacheRefresh = TimeSpan.FromMinutes(-1) };
+            cache.GetOrAdd("refresh", () => "old");
+
+            Assert.Equal("old", cache.GetOrAdd("refresh", () => "new"));
+
+            cache.CacheRefresh = TimeSpan.FromMinutes(2);
+            Assert.True(SpinWait.SpinUntil(() => cache.GetOrAdd("refresh", () => "other") == "new", 5000));
+        }
+
+        [Fact]
+        public void DistributedFlush_SetEvictsKeyOnOtherInstanceOnly()
+        {
+            var bus = new Bus();
+            var first = new InMemoryRefreshCacheWithDistributedFlush(bus, bus, NullLogger<InMemoryRefreshCacheWithDistributedFlush>.Instance) { InstanceIdentifier = "NodeA" };
+            var second = new InMemoryRefreshCacheWithDistributedFlush(bus, bus, NullLogger<InMemoryRefreshCacheWithDistributedFlush>.Instance) { InstanceIdentifier = "NodeB" };
+            first.GetOrAdd("Shared", () => 1);
+            second.GetOrAdd("Shared", () => 1);
+
+            first.Set("Shared", 2);
+
+            Assert.Equal(2, first.GetOrAdd("Shared", () => 3));
+            Assert.Equal(3, second.GetOrAdd("Shared", () => 3));
+        }
+
+        /// <summary>
+        /// Hands each published message to every subscriber of its channel at once.
+        /// </summary>
+        private class Bus : ISimplePublisherClient, ISimpleSubscriberClient
+        {
+            private readonly List<(string Channel, Action<string, string> Callback)> _subscribers = new List<(string, Action<string, string>)>();
+
+            public void Publish(string channel, string message) => _subscribers.FindAll(s => s.Channel == channel).ForEach(s => s.Callback(channel, message));
+
+            public void Subscribe(string channel, Action<string, string> callback) => _subscribers.Add((channel, callback));
+        }
+    }
+}
