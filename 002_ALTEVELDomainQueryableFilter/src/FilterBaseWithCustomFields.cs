@@ -42,7 +42,7 @@ namespace ALTEVEL.Domain.QueryableFilter
 
             if (cf != null)
             {
-                cf.AddToSortBy(sortDescending);
+                cf.FieldValue.AddToSortBy(sortDescending);
                 return;
             }
 

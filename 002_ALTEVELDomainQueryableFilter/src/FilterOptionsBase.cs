@@ -20,6 +20,6 @@ namespace ALTEVEL.Domain.QueryableFilter
 		/// <summary>
 		/// By default HTML tags are removed.
 		/// </summary>
-		public HtmlTagAction HtmlTag { get; set; } = HtmlTagAction.RemoveTag;
+		public HtmlTagAction HtmlTag { get; set; } = HtmlTagAction.Remove;
 	}
 }

@@ -108,9 +108,8 @@ namespace ALTEVEL.Domain.QueryableFilter.Extensions
             }
 
             // A single ID is wrapped in a one-entry IdsFilter, so it takes the same nullable and
-            // non-nullable paths. The IdsFilter's own OR flag is the one used when joining, not
-            // the flag on the single IdFilter.
-            IdsFilter idsFilter = new IdsFilter(new SortOptions());
+            // non-nullable paths. The IdsFilter carries the single IdFilter's OR flag for joining.
+            IdsFilter idsFilter = new IdsFilter(new SortOptions()) { IsOrConditional = filter.IsOrConditional };
             idsFilter.Filters.Add(filter);
             return Filter(runningWhereClause, idsFilter, fieldName);
         }
@@ -184,10 +183,11 @@ namespace ALTEVEL.Domain.QueryableFilter.Extensions
                 return runningWhereClause;
             }
 
-            // We need to turn all filters without a value (byte.value == null) into IsNull filters with a value of 0
+            // Filters without a value (byte.value == null) get the value 0; all but IsNotNull become IsNull
             if (!filter.Value.HasValue)
             {
-                filter.MatchType = ByteFilter.FilterMatchType.IsNull;
+                filter.MatchType = filter.MatchType == ByteFilter.FilterMatchType.IsNotNull
+                    ? filter.MatchType : ByteFilter.FilterMatchType.IsNull;
                 filter.Value = 0;
             }
 
@@ -209,11 +209,11 @@ namespace ALTEVEL.Domain.QueryableFilter.Extensions
                 case ByteFilter.FilterMatchType.DoesNotEqual:
                     // On nullable fields, DoesNotEqual and Equals both first AND in a not-null
                     // guard. A null byte is then never counted as a match or a mismatch.
-                    runningWhereClause = AddNotNullToFilter(runningWhereClause, filter, parameterExpression,
-                        propertyOrField, nullableType);
+                    Expression<Func<T, bool>> guardedClause = AddNotNullToFilter(TruePredicate<T>(), filter,
+                        parameterExpression, propertyOrField, nullableType);
                     BinaryExpression predicateWithFilterNotEqual = Expression.NotEqual(propertyOrField, filterValue);
-                    return AddConditionalToPredicate(runningWhereClause,
-                        Expression.Lambda<Func<T, bool>>(predicateWithFilterNotEqual, parameterExpression),
+                    return AddConditionalToPredicate(runningWhereClause, AddConditionalToPredicate(guardedClause,
+                        Expression.Lambda<Func<T, bool>>(predicateWithFilterNotEqual, parameterExpression), false),
                         filter.IsOrConditional
                     );
                 case ByteFilter.FilterMatchType.IsNull:
@@ -237,11 +237,11 @@ namespace ALTEVEL.Domain.QueryableFilter.Extensions
                     return AddNotNullToFilter(runningWhereClause, filter, parameterExpression, propertyOrField,
                         nullableType);
                 default:
-                    runningWhereClause = AddNotNullToFilter(runningWhereClause, filter, parameterExpression,
-                        propertyOrField, nullableType);
+                    Expression<Func<T, bool>> guardedEqualsClause = AddNotNullToFilter(TruePredicate<T>(), filter,
+                        parameterExpression, propertyOrField, nullableType);
                     BinaryExpression predicateWithFilterEquals = Expression.Equal(propertyOrField, filterValue);
-                    return AddConditionalToPredicate(runningWhereClause,
-                        Expression.Lambda<Func<T, bool>>(predicateWithFilterEquals, parameterExpression),
+                    return AddConditionalToPredicate(runningWhereClause, AddConditionalToPredicate(guardedEqualsClause,
+                        Expression.Lambda<Func<T, bool>>(predicateWithFilterEquals, parameterExpression), false),
                         filter.IsOrConditional
                     );
             }
@@ -517,7 +517,7 @@ namespace ALTEVEL.Domain.QueryableFilter.Extensions
 
             if (hasIsNotNull)
             {
-                newWhereClause = newWhereClause.AddNotNullToFilter(filter, parameterExpression, propertyOrField);
+                newWhereClause = newWhereClause.AddNotNullToFilter(parameterExpression, propertyOrField, false);
             }
 
             if (hasOrIsNotNull)
@@ -1071,7 +1071,7 @@ namespace ALTEVEL.Domain.QueryableFilter.Extensions
         ///     True or false to indicate whether we should add to the existing query
         ///     with the OR conditional, or the AND conditional (Or/And)
         /// </param>
-        public static Expression<Func<T, bool>> AddConditionalToPredicate<T>(Expression<Func<T, bool>> runningWhereClause,
+        public static Expression<Func<T, bool>> AddConditionalToPredicate<T>(this Expression<Func<T, bool>> runningWhereClause,
             Expression<Func<T, bool>> whereClause, bool isOrConditional)
         {
             // If the new expression isn't set, we don't need to add it.

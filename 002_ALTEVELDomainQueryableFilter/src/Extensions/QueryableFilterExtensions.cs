@@ -1,6 +1,5 @@
 using ALTEVEL.Common.Extensions;
 using ALTEVEL.Domain.QueryableFilter.FieldTypeFilters;
-using ALTEVEL.Domain.QueryableFilter.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -443,11 +442,9 @@ namespace ALTEVEL.Domain.QueryableFilter.Extensions
             // and are returned unchanged.
             if (!source.Provider.ToString().StartsWith("System.Collections"))
                 return source;
-            // NotSet still passes this check, but the Filter caller returns before reaching here
-            // when MatchType is NotSet, so only Contains and EndsWith with a non-null value add
-            // the guard. BeginsWith gets no guard from this method.
+            // BeginsWith, Contains and EndsWith with a non-null value add the guard.
             if (filter.Value != null &&
-                (filter.MatchType == StringFilter.FilterMatchType.NotSet || filter.MatchType == StringFilter.FilterMatchType.Contains ||
+                (filter.MatchType == StringFilter.FilterMatchType.BeginsWith || filter.MatchType == StringFilter.FilterMatchType.Contains ||
                  filter.MatchType == StringFilter.FilterMatchType.EndsWith))
             {
                 //Must explicitly set != null for things such as List.Where(u=>u.SomeProperty.Contains("Value"))
