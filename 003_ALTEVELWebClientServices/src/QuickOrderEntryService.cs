@@ -26,7 +26,7 @@ namespace ALTEVEL.Web.Client.Services
                 {
                     Filters = new System.Collections.Generic.Dictionary<string, string> { { "userid", userId.ToString() } }
                 });
-                return responseItems.Items;                
+                return responseItems.Items ?? new MobileProfile[0];
             }
             catch
             {

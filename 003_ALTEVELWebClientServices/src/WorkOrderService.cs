@@ -1,4 +1,4 @@
-using ALTEVEL.Domain.QueryableFilter.Filters.MeasurementPointFilter;
+using ALTEVEL.Domain.QueryableFilter;
 using ALTEVEL.Web.Client.Interfaces;
 using ALTEVEL.Web.Client.Services.Interfaces;
 using System.Collections.Generic;
@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 using ALTEVEL.App.Common.Interfaces;
 using ALTEVEL.App.Common.Models;
 using ALTEVEL.App.Common.JsonConverters;
-using ALTEVEL.Web.Client.WorkOrderQueryFilter.Fenrelor.Domain.Filters.WorkOrderFilter;
+using ALTEVEL.Domain.QueryableFilter.Filters.WorkOrderFilter;
 using Newtonsoft.Json;
 
 namespace ALTEVEL.Web.Client.Services

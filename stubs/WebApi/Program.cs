@@ -5,5 +5,7 @@ var builder = WebApplication.CreateBuilder(args);
 var app = builder.Build();
 
 app.MapSignIn();
+app.MapApi();
+app.MapAppRoutes();
 
 app.Run();

@@ -1,5 +1,5 @@
 using ALTEVEL.App.Common.Models;
-using ALTEVEL.Web.Client.WorkOrderQueryFilter.Fenrelor.Domain.Filters.WorkOrderFilter;
+using ALTEVEL.Domain.QueryableFilter.Filters.WorkOrderFilter;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;

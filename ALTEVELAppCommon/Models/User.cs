@@ -1,0 +1,9 @@
+namespace ALTEVEL.App.Common.Models
+{
+    /// <summary>
+    /// The user signed in to the app.
+    /// </summary>
+    public class User
+    {
+    }
+}
