@@ -23,11 +23,11 @@ using Fenrelor.App.Modules.Shared.ViewModels;
 using Fenrelor.App.Services;
 using Fenrelor.App.Interfaces;
 using Fenrelor.App.Models;
-using AE.App.Common;
-using AE.App.Common.Enumerations;
-using AE.App.Common.Models;
+using ALTEVEL.App.Common;
+using ALTEVEL.App.Common.Enumerations;
+using ALTEVEL.App.Common.Models;
 using Android.Util;
-using AE.App.Common.Helpers;
+using ALTEVEL.App.Common.Helpers;
 
 namespace Fenrelor.App.Droid
 {
@@ -62,6 +62,7 @@ namespace Fenrelor.App.Droid
         protected override async void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            Dependency.PushNotificationInstallationService.Init(this);
 
             _currentApp = new App();
             Global.IntiliazeShared();

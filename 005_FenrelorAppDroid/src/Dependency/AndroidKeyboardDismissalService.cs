@@ -2,6 +2,8 @@ using Fenrelor.App.Interfaces;
 using Android.Views.InputMethods;
 using Plugin.CurrentActivity;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Fenrelor.App.Droid.Dependency.AndroidKeyboardDismissalService))]
+
 namespace Fenrelor.App.Droid.Dependency
 {
     public class AndroidKeyboardDismissalService : IKeyboardDismissalService

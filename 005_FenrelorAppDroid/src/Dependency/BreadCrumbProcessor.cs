@@ -5,7 +5,9 @@ using System.Threading.Tasks;
 using Fenrelor.App.Helpers;
 
 using Autofac;
-using AE.App.Common.Interfaces;
+using ALTEVEL.App.Common.Interfaces;
+
+[assembly: Xamarin.Forms.Dependency(typeof(Fenrelor.App.Droid.Dependency.BreadCrumbProcessor))]
 
 namespace Fenrelor.App.Droid.Dependency
 {

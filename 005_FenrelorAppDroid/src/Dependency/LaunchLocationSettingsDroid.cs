@@ -5,6 +5,8 @@ using Xamarin.Forms;
 using Fenrelor.App.Extensions;
 using Fenrelor.App.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Fenrelor.App.Droid.Dependency.LaunchLocationSettingsDroid))]
+
 namespace Fenrelor.App.Droid.Dependency
 {
     public class LaunchLocationSettingsDroid : ILaunchLocationSettings

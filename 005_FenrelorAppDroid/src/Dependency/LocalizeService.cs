@@ -1,6 +1,8 @@
 using Fenrelor.App.Interfaces;
 using System.Globalization;
 using System.Threading;
+[assembly: Xamarin.Forms.Dependency(typeof(Fenrelor.App.Droid.Dependency.LocalizeService))]
+
 namespace Fenrelor.App.Droid.Dependency
 {
     public class LocalizeService : ILocalize

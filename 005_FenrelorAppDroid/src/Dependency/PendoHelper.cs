@@ -1,6 +1,8 @@
 using Android.App;
-using AE.App.Common.Models;
+using ALTEVEL.App.Common.Models;
 using Fenrelor.App.Interfaces;
+
+[assembly: Xamarin.Forms.Dependency(typeof(Fenrelor.App.Droid.Dependency.PendoHelper))]
 
 namespace Fenrelor.App.Droid.Dependency
 {

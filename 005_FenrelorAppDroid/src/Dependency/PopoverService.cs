@@ -9,6 +9,8 @@ using Xamarin.Forms.Platform.Android;
 using Fenrelor.App.Interfaces;
 using View = Xamarin.Forms.View;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Fenrelor.App.Droid.Dependency.PopoverService))]
+
 namespace Fenrelor.App.Droid.Dependency
 {
     public class PopoverService : IPopoverService
@@ -98,7 +100,7 @@ namespace Fenrelor.App.Droid.Dependency
                 var msw = Context.FromPixels(r - l);
                 var msh = Context.FromPixels(b - t);
 
-                Layout.LayoutChildIntoBoundingRegion(FView, new Rectangle(0, 0, msw, msh));
+                Xamarin.Forms.Layout.LayoutChildIntoBoundingRegion(FView, new Rectangle(0, 0, msw, msh));
 
                 AView.UpdateLayout();
 

@@ -12,6 +12,8 @@ using Text = Fenrelor.App.Resources.Text;
 using Fenrelor.App.Interfaces;
 using Fenrelor.App.Droid.Dependency;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Fenrelor.App.Droid.Dependency.PushNotificationInstallationService))]
+
 namespace Fenrelor.App.Droid.Dependency
 {
     public class PushNotificationInstallationService : IPushNotificationInstallationService

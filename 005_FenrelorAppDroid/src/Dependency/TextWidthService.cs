@@ -10,6 +10,8 @@ using DisplayMetrics = Android.Util.DisplayMetrics;
 using Fenrelor.App.Interfaces;
 using Fenrelor.App.Droid.Dependency;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Fenrelor.App.Droid.Dependency.TextWidthService))]
+
 namespace Fenrelor.App.Droid.Dependency
 {
     public class TextWidthService : ITextWidthService
@@ -21,7 +23,7 @@ namespace Fenrelor.App.Droid.Dependency
                 return 0;
             }
 
-            Rect rect = new Rect();
+            Android.Graphics.Rect rect = new Android.Graphics.Rect();
             // A throwaway TextView supplies a Paint for measuring only; it uses the default text
             // size, not the label's font size or family.
             TextView view = new TextView(Forms.Context);

@@ -8,6 +8,8 @@ using Fenrelor.App.Droid.Drawables;
 using Fenrelor.App.Interfaces;
 using Fenrelor.App.Modules.Shared.Views;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Fenrelor.App.Droid.Dependency.ToolbarItemBadgeService))]
+
 namespace Fenrelor.App.Droid.Dependency
 {
     public class ToolbarItemBadgeService : IToolbarItemBadgeService

@@ -5,6 +5,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Fenrelor.App.Controls;
 
+[assembly: Xamarin.Forms.ResolutionGroupName("Fenrelor")]
+[assembly: Xamarin.Forms.ExportEffect(typeof(Fenrelor.App.Droid.Effects.ButtonShadowEffect), nameof(Fenrelor.App.Droid.Effects.ButtonShadowEffect))]
+
 namespace Fenrelor.App.Droid.Effects
 {
     public class ButtonShadowEffect : PlatformEffect

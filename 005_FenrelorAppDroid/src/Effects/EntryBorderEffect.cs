@@ -4,6 +4,8 @@ using Android.Graphics.Drawables;
 using Xamarin.Forms.Platform.Android;
 using Fenrelor.App.Effects;
 
+[assembly: Xamarin.Forms.ExportEffect(typeof(Fenrelor.App.Droid.Effects.EntryBorderEffect), nameof(Fenrelor.App.Droid.Effects.EntryBorderEffect))]
+
 namespace Fenrelor.App.Droid.Effects
 {
     public class EntryBorderEffect : PlatformEffect

@@ -5,6 +5,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Fenrelor.App.Effects;
 
+[assembly: Xamarin.Forms.ExportEffect(typeof(Fenrelor.App.Droid.Effects.LabelShadowEffect), nameof(Fenrelor.App.Droid.Effects.LabelShadowEffect))]
+
 namespace Fenrelor.App.Droid.Effects
 {
     public class LabelShadowEffect : PlatformEffect

@@ -4,6 +4,8 @@ using Android.Widget;
 using Xamarin.Forms.Platform.Android;
 using Fenrelor.App.Effects;
 
+[assembly: Xamarin.Forms.ExportEffect(typeof(Fenrelor.App.Droid.Effects.OverrideDisabledEntryColorEffect), nameof(Fenrelor.App.Droid.Effects.OverrideDisabledEntryColorEffect))]
+
 namespace Fenrelor.App.Droid.Effects
 {
     public class OverrideDisabledEntryColorEffect : PlatformEffect

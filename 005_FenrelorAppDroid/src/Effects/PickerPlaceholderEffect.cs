@@ -3,6 +3,8 @@ using Android.Widget;
 using Xamarin.Forms.Platform.Android;
 using Fenrelor.App.Effects;
 
+[assembly: Xamarin.Forms.ExportEffect(typeof(Fenrelor.App.Droid.Effects.PickerPlaceholderEffect), nameof(Fenrelor.App.Droid.Effects.PickerPlaceholderEffect))]
+
 namespace Fenrelor.App.Droid.Effects
 {
     public class PickerPlaceholderEffect : PlatformEffect

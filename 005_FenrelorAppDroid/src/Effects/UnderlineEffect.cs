@@ -3,6 +3,8 @@ using Android.Graphics;
 using Android.Widget;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportEffect(typeof(Fenrelor.App.Droid.Effects.UnderlineEffect), nameof(Fenrelor.App.Droid.Effects.UnderlineEffect))]
+
 namespace Fenrelor.App.Droid.Effects
 {
     public class UnderlineEffect : PlatformEffect

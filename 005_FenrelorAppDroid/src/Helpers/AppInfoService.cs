@@ -5,6 +5,8 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Fenrelor.App.Helpers;
+[assembly: Xamarin.Forms.Dependency(typeof(Fenrelor.App.Droid.Helpers.AppInfoService))]
+
 namespace Fenrelor.App.Droid.Helpers
 {
     /// <summary>

@@ -2,6 +2,8 @@ using System.IO;
 using Android.Graphics;
 using Fenrelor.App.Helpers;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Fenrelor.App.Droid.Helpers.ImageResizerHelper))]
+
 namespace Fenrelor.App.Droid.Helpers
 {
     public class ImageResizerHelper : IImageResizerHelper

@@ -4,6 +4,8 @@ using System;
 using Xamarin.Forms;
 using Fenrelor.App.Helpers;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Fenrelor.App.Droid.Helpers.IntentHelper))]
+
 namespace Fenrelor.App.Droid.Helpers
 {
     public class IntentHelper : IIntentHelper
