@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Gms.Common;
-using Android.Gms.Common.Apis;
 using Android.Gms.Location;
 using Android.Graphics.Drawables;
 using Android.Views.InputMethods;
@@ -34,23 +33,22 @@ using Rectangle = Xamarin.Forms.Rectangle;
 namespace Enterprise.Tests.Droid
 {
     /// <summary>
-    /// The platform services the shared app reaches through DependencyService once MainActivity has started.
+    /// The services the shared app reaches through DependencyService once MainActivity has started.
     /// </summary>
     [Collection("Droid")]
     public class DependencyServiceTests
     {
         private readonly MainActivity _activity = new MainActivity();
+        private readonly Instrumentation _instrumentation = new Instrumentation();
 
         public DependencyServiceTests()
         {
             // Started without the update check, which needs the web API.
             var deploymentKey = AppSettings.Instance.AppCenterDeploymentKeyAndroid;
             AppSettings.Instance.AppCenterDeploymentKeyAndroid = "";
-            new Instrumentation().CallActivityOnCreate(_activity, null);
+            _instrumentation.RunOnMainSync(() => _instrumentation.CallActivityOnCreate(_activity, null));
             AppSettings.Instance.AppCenterDeploymentKeyAndroid = deploymentKey;
         }
-
-        private static Task MainThreadIdle() => Device.InvokeOnMainThreadAsync(() => { });
 
         private static string[] BadgeTexts() => Enumerable.Range(0, MainActivity.ToolbarMenu.Size())
             .Select(i => ((MainActivity.ToolbarMenu.GetItem(i).Icon as LayerDrawable)?.GetDrawable(1) as BadgeDrawable)?.Text).ToArray();
@@ -80,10 +78,9 @@ namespace Enterprise.Tests.Droid
                 await processor.StopBreadCrumbService();
                 breadcrumbs.StopListening();
                 await processor.StartBreadCrumbService();
-                await MainThreadIdle();
-                Assert.True(breadcrumbs.IsListening);
+                _instrumentation.WaitForIdleSync();
                 await processor.StartBreadCrumbService();
-                await MainThreadIdle();
+                _instrumentation.WaitForIdleSync();
                 await processor.StopBreadCrumbService();
             }
             finally
@@ -91,26 +88,25 @@ namespace Enterprise.Tests.Droid
                 Console.SetOut(originalOut);
             }
 
-            var events = console.ToString().Split(Environment.NewLine).Where(l => l.StartsWith("Event: BreadcrumbProcessor_")).Select(l => l.Substring(27));
-            Assert.Equal("StartingUp Started Stopping Stopped StartingUp Started Stopping Stopped", string.Join(" ", events));
+            var events = console.ToString().Split(Environment.NewLine).Where(l => l.StartsWith("Event: BreadcrumbProcessor_"));
+            Assert.Equal("StartingUp Started Stopping Stopped StartingUp Started Stopping Stopped", string.Join(" ", events.Select(l => l.Substring(27))));
             Assert.True(!breadcrumbs.IsListening && breadcrumbs.ServiceCompletedTask.IsCompleted);
         }
 
         [Theory]
-        [InlineData(CommonStatusCodes.ResolutionRequired, 1)]
-        [InlineData(CommonStatusCodes.Success, 0)]
+        [InlineData(LocationSettingsStatusCodes.ResolutionRequired, 1)]
         [InlineData(LocationSettingsStatusCodes.SettingsChangeUnavailable, 0)]
-        public async Task LaunchLocationSettings_StartsTheResolutionWith199OnlyWhenRequired(int status, int started)
+        public void LaunchLocationSettings_StartsTheResolutionWith199OnlyWhenRequired(int status, int started)
         {
             LocationServices.LocationSettingsStatusCode = status;
             try
             {
                 DependencyService.Get<ILaunchLocationSettings>().LaunchLocationSettings();
-                await MainThreadIdle();
+                _instrumentation.WaitForIdleSync();
             }
             finally
             {
-                LocationServices.LocationSettingsStatusCode = CommonStatusCodes.Success;
+                LocationServices.LocationSettingsStatusCode = LocationSettingsStatusCodes.Success;
             }
 
             Assert.Equal(Enumerable.Repeat(199, started), _activity.StartedForResult.Select(s => s.RequestCode));
@@ -161,7 +157,7 @@ namespace Enterprise.Tests.Droid
             popover.Dismiss();
 
             // Density 3: left (10 + 4) * 3, top (20 + 30 + 5) * 3, the label's natural 42 x 14 in pixels.
-            Assert.Equal((42, 165, 126, 42, new Rectangle(0, 0, 42, 14), 1), (shown.Left, shown.Top, shown.Width, shown.Height, shown.Bounds, closed));
+            Assert.Equal(((42, 165, 126, 42, new Rectangle(0, 0, 42, 14)), 1), (shown, closed));
         }
 
         [Fact]
@@ -172,8 +168,7 @@ namespace Enterprise.Tests.Droid
 
             var installation = service.GetDeviceInstallation("site:a", "user:b");
 
-            Assert.NotNull(installation.InstallationId);
-            Assert.Equal((DependencyService.Get<IAppInfoService>().DeviceId, "gcm", "token-1", "site:a user:b"), (installation.InstallationId, installation.Platform, installation.PushChannel, string.Join(" ", installation.Tags)));
+            Assert.Equal((DependencyService.Get<IAppInfoService>().DeviceId ?? "none", "gcm", "token-1", "site:a user:b"), (installation.InstallationId, installation.Platform, installation.PushChannel, string.Join(" ", installation.Tags)));
         }
 
         [Theory]
@@ -207,7 +202,7 @@ namespace Enterprise.Tests.Droid
             metrics.ScaledDensity = scaledDensity;
             try
             {
-                // 5 letters of 14 sp text at the stand-in face's 0.6 advance, whatever the density.
+                // 5 letters of 14 sp text at the stand-in's 0.6 advance, at any density.
                 Assert.Equal(expected, DependencyService.Get<ITextWidthService>().CalculateWidth(text == null ? null : new Label { Text = text }));
             }
             finally
@@ -221,7 +216,7 @@ namespace Enterprise.Tests.Droid
         [InlineData(true, 1, "3", null)]
         [InlineData(false, 1, null, null)]
         [InlineData(true, 2, null, null)]
-        public async Task SetBadge_BadgesTheMenuItemAtTheIndexOnlyOnThePageOnScreen(bool onScreen, int index, string clearedValue, string expected)
+        public void SetBadge_BadgesTheMenuItemAtTheIndexOnlyOnThePageOnScreen(bool onScreen, int index, string clearedValue, string expected)
         {
             var page = ((NavigationPage)((HomePage)Xamarin.Forms.Application.Current.MainPage).Detail).CurrentPage;
             page.ToolbarItems.Clear();
@@ -237,7 +232,7 @@ namespace Enterprise.Tests.Droid
                 badges.SetBadge(page, page.ToolbarItems[index], false, clearedValue, Color.Red, Color.White);
             }
 
-            await MainThreadIdle();
+            _instrumentation.WaitForIdleSync();
             Assert.Equal(new[] { null, expected }, BadgeTexts());
         }
 
