@@ -18,13 +18,13 @@ namespace ALTEVEL.Common.Example
 {
     /// <summary>
     /// Runs the jobs of the common library; the first argument is the address of the sign-in
-    /// stand-in (stubs/WebApi), e.g. http://127.0.0.1:5000.
+    /// stand-in (stubs/WebApi), e.g. http://127.0.0.1:5080.
     /// </summary>
     public static class Program
     {
         public static async Task Main(string[] args)
         {
-            var authority = args.Length > 0 ? args[0] : "http://127.0.0.1:5000";
+            var authority = args.Length > 0 ? args[0] : "http://127.0.0.1:5080";
 
             using (var http = new HttpClient())
             {

@@ -15,14 +15,14 @@ namespace ALTEVEL.Web.Client.Services.Example
 {
     /// <summary>
     /// Runs the jobs of the web client services against the web API stand-in (stubs/WebApi); the
-    /// first argument is its address, e.g. http://127.0.0.1:5000. Signs in as the seeded user
+    /// first argument is its address, e.g. http://127.0.0.1:5080. Signs in as the seeded user
     /// tech-1 with the seeded licence code.
     /// </summary>
     public static class Program
     {
         public static async Task Main(string[] args)
         {
-            var server = args.Length > 0 ? args[0] : "http://127.0.0.1:5000";
+            var server = args.Length > 0 ? args[0] : "http://127.0.0.1:5080";
             string token;
             using (var http = new HttpClient())
             {
