@@ -24,8 +24,6 @@ namespace Android.App
         public string Theme { get; set; }
 
         public ConfigChanges ConfigurationChanges { get; set; }
-
-        public bool MainLauncher { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

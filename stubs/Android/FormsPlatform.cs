@@ -10,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
@@ -468,7 +467,11 @@ namespace Xamarin.Forms.Platform.Android
     /// </summary>
     internal sealed class AndroidPlatformServices : IPlatformServices
     {
-        private static readonly HttpClient _httpClient = new HttpClient();
+        /// <summary>
+        /// Timers, animations, downloads, files and opening URIs: nothing in the app asks Forms for them.
+        /// </summary>
+        private const string NotUsed = "The app does not use this platform service.";
+
         private readonly Context _context;
 
         public AndroidPlatformServices(Context context)
@@ -484,7 +487,7 @@ namespace Xamarin.Forms.Platform.Android
 
         public void BeginInvokeOnMainThread(Action action) => MainLooper.Post(action);
 
-        public Ticker CreateTicker() => new LooperTicker();
+        public Ticker CreateTicker() => throw new NotSupportedException(NotUsed);
 
         public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
 
@@ -510,30 +513,13 @@ namespace Xamarin.Forms.Platform.Android
 
         public Color GetNamedColor(string name) => Color.Default;
 
-        public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => _httpClient.GetStreamAsync(uri, cancellationToken);
+        public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => throw new NotSupportedException(NotUsed);
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => new AppFilesStore();
+        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException(NotUsed);
 
-        public void OpenUriAction(Uri uri) => _context.StartActivity(new Intent(Intent.ActionView, global::Android.Net.Uri.Parse(uri.ToString())));
+        public void OpenUriAction(Uri uri) => throw new NotSupportedException(NotUsed);
 
-        /// <summary>
-        /// Calls back on the main thread after each interval for as long as the callback answers true.
-        /// </summary>
-        public void StartTimer(TimeSpan interval, Func<bool> callback)
-        {
-            Timer timer = null;
-            timer = new Timer(_ => MainLooper.Post(() =>
-            {
-                if (callback())
-                {
-                    timer.Change(interval, Timeout.InfiniteTimeSpan);
-                }
-                else
-                {
-                    timer.Dispose();
-                }
-            }), null, interval, Timeout.InfiniteTimeSpan);
-        }
+        public void StartTimer(TimeSpan interval, Func<bool> callback) => throw new NotSupportedException(NotUsed);
 
         public void QuitApplication() => (_context as Activity)?.Finish();
 
@@ -556,42 +542,6 @@ namespace Xamarin.Forms.Platform.Android
 
             renderer.View.Measure(Spec(widthConstraint), Spec(heightConstraint));
             return new SizeRequest(new Size(renderer.View.MeasuredWidth / density, renderer.View.MeasuredHeight / density));
-        }
-
-        /// <summary>
-        /// Signals Forms' animations from the main thread about sixty times a second.
-        /// </summary>
-        private sealed class LooperTicker : Ticker
-        {
-            private Timer _timer;
-
-            protected override void EnableTimer() => _timer = new Timer(_ => MainLooper.Post(() => SendSignals()), null, 0, 16);
-
-            protected override void DisableTimer() => _timer?.Dispose();
-        }
-
-        /// <summary>
-        /// The app's private files folder.
-        /// </summary>
-        private sealed class AppFilesStore : IIsolatedStorageFile
-        {
-            private static readonly string _root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Android.Stubs", "files");
-
-            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Path.Combine(_root, path)));
-
-            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Path.Combine(_root, path)));
-
-            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Path.Combine(_root, path)));
-
-            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Path.Combine(_root, path))));
-
-            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
-
-            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share)
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(_root, path)));
-                return Task.FromResult<Stream>(new FileStream(Path.Combine(_root, path), mode, access, share));
-            }
         }
     }
 }

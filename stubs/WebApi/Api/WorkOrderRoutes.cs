@@ -77,15 +77,10 @@ namespace WebApi.Stub
             });
 
             // The filter's work order fields are applied with the queryable filter's own predicates.
-            api.MapPost("workorders/searches", async (HttpRequest request) =>
-            {
-                var filter = (await Api.ReadBody(request)).ToObject<WorkOrderFilter>();
-                return Api.Json(Api.Page(Search(filter).Select(JObject.FromObject), filter.Page.PageNumber, filter.Page.PageSize));
-            });
+            api.MapPost("workorders/searches", async (HttpRequest request) => Api.Json(await Search(request)));
             api.MapPost("workorders/searchesids", async (HttpRequest request) =>
             {
-                var filter = (await Api.ReadBody(request)).ToObject<WorkOrderFilter>();
-                var page = Api.Page(Search(filter).Select(JObject.FromObject), filter.Page.PageNumber, filter.Page.PageSize);
+                var page = await Search(request);
                 page["Items"] = new JArray(page["Items"].Select(workOrder => workOrder[WorkOrderId]));
                 return Api.Json(page);
             });
@@ -155,12 +150,17 @@ namespace WebApi.Stub
             return Api.Json(new JArray(items.Select(item => Store.Shared.Add(kind, idName, (JObject)item))));
         }
 
-        private static IQueryable<WorkOrder> Search(WorkOrderFilter filter)
+        /// <summary>
+        /// The page of work orders that the posted filter selects.
+        /// </summary>
+        private static async Task<JObject> Search(HttpRequest request)
         {
+            var filter = (await Api.ReadBody(request)).ToObject<WorkOrderFilter>();
             var where = PredicateFilterExtensions.TruePredicate<WorkOrder>()
                 .Filter(filter.Source.SiteId, nameof(WorkOrder.SiteId))
                 .Filter(filter.WOType.WOTypeId, nameof(WorkOrder.WOTypeId));
-            return Store.Shared.List(WorkOrders).Select(workOrder => workOrder.ToObject<WorkOrder>()).AsQueryable().Where(where);
+            var workOrders = Store.Shared.List(WorkOrders).Select(workOrder => workOrder.ToObject<WorkOrder>()).AsQueryable().Where(where);
+            return Api.Page(workOrders.Select(JObject.FromObject), filter.Page.PageNumber, filter.Page.PageSize);
         }
 
         private static IResult OfSite(long workOrderId, string kind, Func<JObject, JArray, JToken> answer)
