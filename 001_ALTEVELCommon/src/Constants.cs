@@ -86,9 +86,9 @@ namespace ALTEVEL.Common
         public const decimal MaxDecimalValue = 79228162514264300000000000000m;
 
         /// <summary>
-        /// Equals int.MinValue, not decimal.MinValue.
+        /// Negative of MaxDecimalValue.
         /// </summary>
-        public const decimal MinDecimalValue = -2147483648m;
+        public const decimal MinDecimalValue = -MaxDecimalValue;
 
         /// <summary>
         /// Compared against an HResult to detect a duplicate entity.

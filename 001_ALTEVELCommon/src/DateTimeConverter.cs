@@ -12,10 +12,7 @@ namespace ALTEVEL.Common
     {
         public static DateTime UtcNowWithoutSecond()
         {
-            // Reads UtcNow once per field, so a minute or hour boundary crossed between reads can
-            // mix two times; ConvertUtcTimeWithoutSecond reads a single value.
-            return new DateTime(DateTime.UtcNow.Year, DateTime.UtcNow.Month, DateTime.UtcNow.Day, DateTime.UtcNow.Hour,
-                DateTime.UtcNow.Minute, 0, DateTimeKind.Utc);
+            return ConvertUtcTimeWithoutSecond(DateTime.UtcNow);
         }
 
         /// <summary>
@@ -277,10 +274,10 @@ namespace ALTEVEL.Common
             var convertedUtcTime = ConvertSqlDateTimeToFrameworkDateTime(oriUtcTime) ?? DateTime.MinValue;
             if (convertedUtcTime == DateTime.MinValue) { return string.Empty; }
             var timeZone = ParseTimeZone(timeZoneId);
-            // Appends the base offset, not the daylight-saving offset. For example, UTC-5 with DST
-            // active still gives "-05:00". BaseUtcOffset.ToString drops the sign, so the sign is
-            // added separately.
-            return FromUtc(convertedUtcTime, timeZone).ToString("s") + (timeZone.BaseUtcOffset < TimeSpan.Zero ? "-" : "+") + timeZone.BaseUtcOffset.ToString(@"hh\:mm");
+            // Appends the offset in force at that instant. TimeSpan.ToString drops the sign, so the
+            // sign is added separately.
+            var offset = timeZone.GetUtcOffset(DateTime.SpecifyKind(convertedUtcTime, DateTimeKind.Utc));
+            return FromUtc(convertedUtcTime, timeZone).ToString("s") + (offset < TimeSpan.Zero ? "-" : "+") + offset.ToString(@"hh\:mm");
         }
 
         /// <summary>

@@ -18,6 +18,7 @@ namespace Enterprise.Tests.Common
             Assert.Equal(utc, DateTimeConverter.ToUtc(utc, "Asia/Tokyo"));
             Assert.Equal(TimeZoneInfo.Local, DateTimeConverter.ParseTimeZone("No/Such_Zone"));
             Assert.Equal("2024-01-15T07:00:00-05:00", DateTimeConverter.ConvertUtcTimeToISOLocalFormatValue(utc, "America/New_York"));
+            Assert.Equal("2024-07-01T14:00:00+02:00", DateTimeConverter.ConvertUtcTimeToISOLocalFormatValue(new DateTime(2024, 7, 1, 12, 0, 0, DateTimeKind.Utc), "Europe/Berlin"));
         }
 
         [Theory]

@@ -29,6 +29,7 @@ namespace Enterprise.Tests.Common
             Assert.Equal(255, ((short)-1).HighByte());
             Assert.Equal(new DateTime(2024, 3, 10, 23, 59, 59), new DateTime(2024, 3, 10, 8, 0, 0).ToMaxTime());
             Assert.Equal(DateTime.MaxValue, DateTime.MaxValue.ToMaxTime());
+            Assert.Equal(DateTime.MaxValue, ((DateTime?)DateTime.MaxValue).ToMaxTime());
             Assert.Equal(DateTime.MinValue, ((DateTime?)null).ToMinTime());
         }
 

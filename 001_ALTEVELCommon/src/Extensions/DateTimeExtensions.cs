@@ -32,8 +32,7 @@ namespace ALTEVEL.Common.Extensions
 
         public static DateTime ToMaxTime(this DateTime? d)
         {
-            // The nullable form lacks the MaxValue guard and throws for DateTime.MaxValue.
-            return d != null ? d.GetValueOrDefault().Date.AddDays(1).AddSeconds(-1) : DateTime.MaxValue;
+            return d != null ? d.GetValueOrDefault().ToMaxTime() : DateTime.MaxValue;
         }
 
         public static DateTime? ToMin(this DateTime? d)
