@@ -133,8 +133,7 @@ namespace ALTEVEL.Web.Client.Services
                     customField.FieldIndex = 0;
                 }
             }
-            // cultureName is not used in the sync request.
-            return await Put($"api/workordersync/", content);
+            return await Put($"api/workordersync/?cultureName={cultureName}", content);
         }
 
         public async Task<WorkOrderForDownload> RetrieveWorkOrderForDownload(long workOrderId, string cultureName)

@@ -16,7 +16,7 @@ namespace ALTEVEL.Web.Client.Services.Example
     /// <summary>
     /// Runs the jobs of the web client services against the web API stand-in (stubs/WebApi); the
     /// first argument is its address, e.g. http://127.0.0.1:5080. Signs in as the seeded user
-    /// tech-1 with the seeded licence code.
+    /// tech-1; the licence code header is sent as the client sends it.
     /// </summary>
     public static class Program
     {

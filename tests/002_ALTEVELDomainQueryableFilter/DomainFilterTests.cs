@@ -57,6 +57,16 @@ namespace Enterprise.Tests.QueryableFilter
             Assert.False(filter.WOUser.AnyFilters);
         }
 
+        [Fact]
+        public void GuidFilter_ClearsOnUnparsableText()
+        {
+            var filter = new GuidFilter(new SortOptions());
+            filter.SetValue(Guid.NewGuid());
+            filter.SetValue("abc");
+
+            Assert.False(filter.IsValueSet);
+        }
+
         [Theory]
         [InlineData(0, 20, -3, 1)]
         [InlineData(5000, 1000, 7, 7)]

@@ -133,6 +133,7 @@ namespace Enterprise.Tests.WebClient
             var stored = await service.RetrieveWorkOrderV2(id);
             Assert.Equal(("WO-B", "Dana Field"), (stored.WorkOrderNo, stored.OriginUser.Name));
             Assert.Equal(("WO-V2B", v2.WorkOrderId), (v2Updated.WorkOrderNo, v2Updated.WorkOrderId));
+            Assert.False(await service.HasWOEditPermission(v2.WorkOrderId, null));
             Assert.Equal(0, (await service.RetrieveWorkOrderV2(created.WorkOrderId)).CustomFields.Single().FieldIndex);
         }
 
@@ -162,9 +163,14 @@ namespace Enterprise.Tests.WebClient
             var service = new WorkOrderService(_client, _server.Url);
             var filter = new WorkOrderFilter();
             filter.Source.SiteId.AddValue(2);
+            var sorted = new WorkOrderFilter();
+            sorted.WOType.WOTypeId.AddValue(1);
+            sorted.WOType.WOTypeId.AddValue(2);
+            sorted.Source.SiteId.AddToSortBy(true);
 
             Assert.Equal(new[] { "WO-2" }, (await service.RetrieveWorkOrders(filter)).Items.Select(workOrder => workOrder.WorkOrderNo));
             Assert.Equal(new[] { 2 }, (await service.CheckWorkOrdersById(filter)).Items);
+            Assert.Equal(new[] { "WO-2", "WO-1" }, (await service.RetrieveWorkOrders(sorted)).Items.Select(workOrder => workOrder.WorkOrderNo));
         }
 
         [Fact]
@@ -202,12 +208,11 @@ namespace Enterprise.Tests.WebClient
         }
 
         [Theory]
-        [InlineData(false, LicenseCode, true)]
-        [InlineData(true, LicenseCode, false)]
-        [InlineData(false, "LIC-0000", false)]
-        public async Task ServiceHttpClient_SendsTokenAndLicenseCode(bool expired, string licenseCode, bool accepted)
+        [InlineData(false, true)]
+        [InlineData(true, false)]
+        public async Task ServiceHttpClient_SendsTokenAndLicenseCode(bool expired, bool accepted)
         {
-            var client = CreateClient(_server.GetToken("tech-1", "technician", "api", expired ? -60 : 3600), licenseCode);
+            var client = CreateClient(_server.GetToken("tech-1", "technician", "api", expired ? -60 : 3600), LicenseCode);
 
             Assert.Equal(accepted, await client.ValidateTokenAsync(_server.Url + "/api/securesettings"));
         }

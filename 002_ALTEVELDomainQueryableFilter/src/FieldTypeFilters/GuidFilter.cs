@@ -12,7 +12,7 @@ namespace ALTEVEL.Domain.QueryableFilter.FieldTypeFilters
         }
 
         /// <summary>
-        /// Unparsable text leaves the filter exactly as it was; it is not cleared.
+        /// Unparsable text clears the filter.
         /// </summary>
         public void SetValue(string value, bool isOrConditional = false, bool doesNotEqual = false)
         {
@@ -20,6 +20,8 @@ namespace ALTEVEL.Domain.QueryableFilter.FieldTypeFilters
             {
                 SetValue(valueAsGuid, isOrConditional, doesNotEqual);
             }
+            else
+                SetValue((Guid?)null, isOrConditional, doesNotEqual);
         }
 
         /// <summary>

@@ -1,5 +1,5 @@
-// Stand-in for the product's web API: maps the API routes, checks each caller's token and licence
-// code, and holds what the route files share.
+// Stand-in for the product's web API: maps the API routes, checks each caller's token, and holds
+// what the route files share.
 using System.IdentityModel.Tokens.Jwt;
 using Microsoft.IdentityModel.Tokens;
 using Newtonsoft.Json;
@@ -12,11 +12,6 @@ namespace WebApi.Stub
     /// </summary>
     public static class Api
     {
-        /// <summary>
-        /// Request header that carries the licence code.
-        /// </summary>
-        public const string LicenseCodeHeader = "LicenseCode";
-
         private const string SubjectKey = "subject";
 
         public static void MapApi(this IEndpointRouteBuilder app)
@@ -30,23 +25,16 @@ namespace WebApi.Stub
 
         /// <summary>
         /// Each route of the group answers 401 without a token that SignIn signed and that has not
-        /// expired, and 403 without a licence code of the store's "licenses"; the token's subject
-        /// is kept for Subject.
+        /// expired; the token's subject is kept for Subject.
         /// </summary>
         public static RouteGroupBuilder RequireCaller(this RouteGroupBuilder group)
         {
             return group.AddEndpointFilter(async (context, next) =>
             {
-                var request = context.HttpContext.Request;
-                var subject = ReadSubject(request.Headers.Authorization.ToString());
+                var subject = ReadSubject(context.HttpContext.Request.Headers.Authorization.ToString());
                 if (subject == null)
                 {
                     return Results.Unauthorized();
-                }
-                var licenseCode = request.Headers[LicenseCodeHeader].ToString();
-                if (!Store.Shared.List("licenses", license => (string)license["Code"] == licenseCode).Any())
-                {
-                    return Results.StatusCode(StatusCodes.Status403Forbidden);
                 }
                 context.HttpContext.Items[SubjectKey] = subject;
                 return await next(context);

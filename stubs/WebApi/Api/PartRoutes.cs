@@ -32,8 +32,9 @@ namespace WebApi.Stub
                     ? Results.NotFound()
                     : Api.Json(new JArray(Store.Shared.List("partlocations", location => (long)location["PartId"] == partId)), Api.IncludeNulls(request)));
 
-            // The filter's part fields are applied with the queryable filter's own predicates. IsActive
-            // is not: a BoolFilter reads back from JSON as set (to false) even when it was never set.
+            // The filter's part fields are applied with the queryable filter's own predicates and the
+            // rows ordered by its sort columns. IsActive only when true: a BoolFilter reads back from
+            // JSON as set (to false) even when it was never set.
             api.MapPost("v2/parts/searches", async (HttpRequest request) =>
             {
                 var filter = (await Api.ReadBody(request)).ToObject<PartFilter>();
@@ -45,8 +46,21 @@ namespace WebApi.Stub
                     .Filter(filter.Description, nameof(Part.Description))
                     .Filter(filter.Site.Ids, nameof(Part.SiteId))
                     .Filter(filter.Category.Ids, nameof(Part.CategoryId))
-                    .Filter(filter.Location.Ids, nameof(Part.LocationId));
-                var parts = Store.Shared.List("parts").Select(part => part.ToObject<Part>()).AsQueryable().Where(where);
+                    .Filter(filter.Location.Ids, nameof(Part.LocationId))
+                    .Filter(filter.IsActive.Value ? filter.IsActive : null, nameof(Part.IsActive));
+                var parts = (IOrderedQueryable<Part>)Store.Shared.List("parts").Select(part => part.ToObject<Part>()).AsQueryable().Where(where);
+                var firstSortApplied = false;
+                for (var index = 0; index < filter.SortedColumnCount; index++)
+                {
+                    parts = parts.FilteredOrderBy(ref firstSortApplied, filter.PartId, index, part => part.PartId)
+                        .FilteredOrderBy(ref firstSortApplied, filter.Name, index, part => part.Name)
+                        .FilteredOrderBy(ref firstSortApplied, filter.PartNo, index, part => part.PartNo)
+                        .FilteredOrderBy(ref firstSortApplied, filter.BarCode, index, part => part.BarCode)
+                        .FilteredOrderBy(ref firstSortApplied, filter.Description, index, part => part.Description)
+                        .FilteredOrderBy(ref firstSortApplied, filter.Site.Ids, index, part => part.SiteId)
+                        .FilteredOrderBy(ref firstSortApplied, filter.Category.Ids, index, part => part.CategoryId)
+                        .FilteredOrderBy(ref firstSortApplied, filter.Location.Ids, index, part => part.LocationId);
+                }
                 return Api.Json(Api.Page(parts.Select(JObject.FromObject), filter.Page.PageNumber, filter.Page.PageSize));
             });
         }

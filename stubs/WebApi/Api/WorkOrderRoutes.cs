@@ -90,7 +90,7 @@ namespace WebApi.Stub
             {
                 var workOrder = store.Get(WorkOrders, WorkOrderId, workOrderId);
                 return workOrder == null ? Results.NotFound() : Api.Json(UserRoutes.Grants(context).Any(grant =>
-                    (string)grant["PermissionKeyType"] == nameof(PermissionKeyType.WorkOrderEdit) && (int?)grant["SiteId"] == (int)workOrder["SiteId"]));
+                    (string)grant["PermissionKeyType"] == nameof(PermissionKeyType.WorkOrderEdit) && (int?)grant["SiteId"] == (int?)workOrder["SiteId"]));
             });
 
             // Statuses, types and the edit form's data are those of the work order's site.
@@ -151,7 +151,7 @@ namespace WebApi.Stub
         }
 
         /// <summary>
-        /// The page of work orders that the posted filter selects.
+        /// The page of work orders that the posted filter selects, in the order of its sort columns.
         /// </summary>
         private static async Task<JObject> Search(HttpRequest request)
         {
@@ -159,14 +159,20 @@ namespace WebApi.Stub
             var where = PredicateFilterExtensions.TruePredicate<WorkOrder>()
                 .Filter(filter.Source.SiteId, nameof(WorkOrder.SiteId))
                 .Filter(filter.WOType.WOTypeId, nameof(WorkOrder.WOTypeId));
-            var workOrders = Store.Shared.List(WorkOrders).Select(workOrder => workOrder.ToObject<WorkOrder>()).AsQueryable().Where(where);
+            var workOrders = (IOrderedQueryable<WorkOrder>)Store.Shared.List(WorkOrders).Select(workOrder => workOrder.ToObject<WorkOrder>()).AsQueryable().Where(where);
+            var firstSortApplied = false;
+            for (var index = 0; index < filter.SortedColumnCount; index++)
+            {
+                workOrders = workOrders.FilteredOrderBy(ref firstSortApplied, filter.Source.SiteId, index, workOrder => workOrder.SiteId)
+                    .FilteredOrderBy(ref firstSortApplied, filter.WOType.WOTypeId, index, workOrder => workOrder.WOTypeId);
+            }
             return Api.Page(workOrders.Select(JObject.FromObject), filter.Page.PageNumber, filter.Page.PageSize);
         }
 
         private static IResult OfSite(long workOrderId, string kind, Func<JObject, JArray, JToken> answer)
         {
             var workOrder = Store.Shared.Get(WorkOrders, WorkOrderId, workOrderId);
-            return Api.Found(workOrder == null ? null : answer(workOrder, new JArray(Store.Shared.List(kind, item => (int)item["SiteId"] == (int)workOrder["SiteId"]))));
+            return Api.Found(workOrder == null ? null : answer(workOrder, new JArray(Store.Shared.List(kind, item => (int?)item["SiteId"] == (int?)workOrder["SiteId"]))));
         }
     }
 }

@@ -32,6 +32,7 @@ namespace ALTEVEL.Domain.QueryableFilter.Filters.WorkOrderFilter
             // Nested groups are WorkOrderFilters, so a group can nest further. An empty list means
             // no groups.
             WorkOrderFilterGroups = WorkOrderFilterGroups ?? new List<WorkOrderFilter>();
+            ReportId = ReportId ?? new IdFilter(Sort);
             Source = Source ?? new SourceFilter(Sort);
             Source.CheckNulls(Sort);
             WOStatus = WOStatus ?? new WOStatusFilter(Sort);
