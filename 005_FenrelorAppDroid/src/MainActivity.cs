@@ -120,6 +120,12 @@ namespace Fenrelor.App.Droid
 
         public override async void OnBackPressed()
         {
+            // Rg popups get the first chance at the back press; an open popup consumes it.
+            if (Popup.SendBackPressed())
+            {
+                return;
+            }
+
             if (Xamarin.Forms.Application.Current.MainPage is HomePage homePage && homePage?.Detail is NavigationPage navPage)
             {
                 if (navPage.CurrentPage is BasePage finalPage && finalPage.BackButtonShouldDiscardAction != null)
@@ -146,8 +152,7 @@ namespace Fenrelor.App.Droid
                         }
                     }
                     // Once the page supplies a discard check, the back press is consumed here
-                    // whether or not the check allows leaving. It never reaches DoBack or the
-                    // popup handling.
+                    // whether or not the check allows leaving. It never reaches DoBack.
                     return;
                 }
             }
@@ -172,13 +177,6 @@ namespace Fenrelor.App.Droid
                     FinishAffinity();
                 }
             }
-            // Rg popups get the first chance to handle back. The lambda gives them the base
-            // behaviour as a fallback.
-            if (Popup.SendBackPressed(() => base.OnBackPressed()))
-            {
-                base.OnBackPressed();
-            }
-
         }
 
         public override bool OnPrepareOptionsMenu(IMenu menu)

@@ -203,12 +203,19 @@ namespace Android.App
         }
 
         /// <summary>
-        /// Marks the service as foreground and shows its ongoing notification.
+        /// Marks the service as foreground and shows its ongoing notification, which, as from Android 8,
+        /// must be on a channel created before.
         /// </summary>
         public void StartForeground(int id, Notification notification)
         {
+            var notificationManager = (NotificationManager)GetSystemService(NotificationService);
+            if (notificationManager.GetNotificationChannel(notification.ChannelId) == null)
+            {
+                throw new InvalidOperationException($"Bad notification for startForeground: invalid channel for service notification: {notification.ChannelId}");
+            }
+
             _foregroundId = id;
-            ((NotificationManager)GetSystemService(NotificationService)).Notify(id, notification);
+            notificationManager.Notify(id, notification);
         }
 
         public void StopForeground(bool removeNotification)
@@ -222,24 +229,44 @@ namespace Android.App
         }
     }
 
+    public enum NotificationImportance
+    {
+        Low = 2
+    }
+
+    public class NotificationChannel : Java.Lang.Object
+    {
+        public NotificationChannel(string id, string name, NotificationImportance importance)
+        {
+            Id = id;
+        }
+
+        public string Id { get; }
+    }
+
     /// <summary>
     /// A notification; its title travels in its extras under "android.title", as on Android.
     /// </summary>
     public sealed class Notification : Java.Lang.Object
     {
-        private Notification(Bundle extras)
+        private Notification(string channelId, Bundle extras)
         {
+            ChannelId = channelId;
             Extras = extras;
         }
+
+        public string ChannelId { get; }
 
         public Bundle Extras { get; }
 
         public class Builder : Java.Lang.Object
         {
             private readonly Bundle _extras = new Bundle();
+            private readonly string _channelId;
 
             public Builder(Android.Content.Context context, string channelId)
             {
+                _channelId = channelId;
             }
 
             public Builder SetContentTitle(string title)
@@ -258,16 +285,41 @@ namespace Android.App
                 return this;
             }
 
-            public Notification Build() => new Notification(_extras);
+            /// <summary>
+            /// The status bar of this device shows no icons.
+            /// </summary>
+            public Builder SetSmallIcon(int icon) => this;
+
+            public Notification Build() => new Notification(_channelId, _extras);
         }
     }
 
     /// <summary>
-    /// The status bar's notifications of the app.
+    /// The status bar's notifications of the app and the channels they are shown on.
     /// </summary>
     public class NotificationManager : Java.Lang.Object
     {
         private readonly SortedDictionary<int, Notification> _active = new SortedDictionary<int, Notification>();
+        private readonly Dictionary<string, NotificationChannel> _channels = new Dictionary<string, NotificationChannel>();
+
+        public void CreateNotificationChannel(NotificationChannel channel)
+        {
+            lock (_channels)
+            {
+                _channels[channel.Id] = channel;
+            }
+        }
+
+        /// <summary>
+        /// The channel of that id, or null when none was created.
+        /// </summary>
+        public NotificationChannel GetNotificationChannel(string channelId)
+        {
+            lock (_channels)
+            {
+                return _channels.GetValueOrDefault(channelId);
+            }
+        }
 
         public void Notify(int id, Notification notification)
         {

@@ -253,6 +253,11 @@ namespace Xamarin.Forms.Platform.Android
                 } ?? string.Empty;
             }
 
+            if (Element is Label sizedLabel && Changed(Label.FontSizeProperty))
+            {
+                textView.Paint.TextSize = (float)sizedLabel.FontSize * Context.Resources.DisplayMetrics.ScaledDensity;
+            }
+
             if (Changed(Entry.PlaceholderProperty, Picker.TitleProperty))
             {
                 textView.Hint = Element switch
@@ -295,7 +300,8 @@ namespace Xamarin.Forms.Platform.Android
 
     /// <summary>
     /// An activity that shows a Forms application: its main page fills the window, its page on screen
-    /// fills the options menu with its toolbar items, and the back key goes back in Forms first.
+    /// fills the options menu with its toolbar items, and the back key goes back in Forms first, from
+    /// the top modal page.
     /// </summary>
     public class FormsApplicationActivity : Activity
     {
@@ -334,7 +340,7 @@ namespace Xamarin.Forms.Platform.Android
 
         public override void OnBackPressed()
         {
-            if (_application?.MainPage?.SendBackButtonPressed() == true)
+            if ((_application?.MainPage?.Navigation.ModalStack.LastOrDefault() ?? _application?.MainPage)?.SendBackButtonPressed() == true)
             {
                 return;
             }
@@ -356,7 +362,8 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         /// <summary>
-        /// Activates the toolbar item behind a menu item; other items are left to the activity.
+        /// Activates the toolbar item behind a menu item; Home goes up, popping the detail's top page;
+        /// other items are left to the activity.
         /// </summary>
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
@@ -364,6 +371,11 @@ namespace Xamarin.Forms.Platform.Android
             {
                 ((IMenuItemController)_menuToolbarItems[item.ItemId - 1]).Activate();
                 return true;
+            }
+
+            if (item.ItemId == global::Android.Resource.Id.Home)
+            {
+                ((_application?.MainPage as FlyoutPage)?.Detail as NavigationPage)?.PopAsync();
             }
 
             return base.OnOptionsItemSelected(item);

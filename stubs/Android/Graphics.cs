@@ -1,8 +1,10 @@
 // Stands in for Mono.Android's Android.Graphics, Android.Graphics.Drawables and
-// Android.Graphics.Drawables.Shapes: colours, paints, rectangles, drawables and bitmaps, with only the
-// members the Android head calls. Bitmaps hand decoding, scaling and encoding on to SixLabors.ImageSharp;
+// Android.Graphics.Drawables.Shapes: colours, paints, rectangles, canvases, drawables and bitmaps, with
+// only the members the Android head calls. Bitmaps hand decoding, scaling and encoding on to
+// SixLabors.ImageSharp; a canvas fills shapes into its bitmap and records text without rasterising it;
 // text is measured in a monospaced face whose advance is 0.6 of the text size.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using SixLabors.ImageSharp;
 using SixLabors.ImageSharp.Formats.Jpeg;
@@ -69,6 +71,18 @@ namespace Android.Graphics
         }
     }
 
+    /// <summary>
+    /// Pixel formats, as a drawable gives its opacity.
+    /// </summary>
+    public enum Format
+    {
+        Translucent = -3
+    }
+
+    public class ColorFilter : Java.Lang.Object
+    {
+    }
+
     [Flags]
     public enum PaintFlags
     {
@@ -131,6 +145,45 @@ namespace Android.Graphics
     }
 
     /// <summary>
+    /// Draws into a bitmap: shapes are filled into its pixels whatever the paint's style; text is
+    /// recorded, not rasterised.
+    /// </summary>
+    public class Canvas : Java.Lang.Object
+    {
+        private readonly Bitmap _bitmap;
+        private readonly List<string> _texts = new List<string>();
+
+        public Canvas(Bitmap bitmap)
+        {
+            _bitmap = bitmap;
+        }
+
+        /// <summary>
+        /// Stand-in state: the texts drawn, oldest first.
+        /// </summary>
+        public IReadOnlyList<string> Texts => _texts;
+
+        /// <summary>
+        /// Paints the pixels whose centres lie in the circle in the paint's colour.
+        /// </summary>
+        public void DrawCircle(float cx, float cy, float radius, Paint paint)
+        {
+            for (var y = Math.Max(0, (int)(cy - radius)); y < Math.Min(_bitmap.Height, cy + radius); y++)
+            {
+                for (var x = Math.Max(0, (int)(cx - radius)); x < Math.Min(_bitmap.Width, cx + radius); x++)
+                {
+                    if ((x + 0.5f - cx) * (x + 0.5f - cx) + (y + 0.5f - cy) * (y + 0.5f - cy) <= radius * radius)
+                    {
+                        _bitmap.SetPixel(x, y, paint.Color);
+                    }
+                }
+            }
+        }
+
+        public void DrawText(string text, float x, float y, Paint paint) => _texts.Add(text);
+    }
+
+    /// <summary>
     /// A decoded image, held as an ImageSharp image.
     /// </summary>
     public sealed class Bitmap : Java.Lang.Object
@@ -145,6 +198,19 @@ namespace Android.Graphics
         public int Width => _image.Width;
 
         public int Height => _image.Height;
+
+        /// <summary>
+        /// A transparent bitmap of that size.
+        /// </summary>
+        public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap(new Image<Rgba32>(width, height));
+
+        public int GetPixel(int x, int y)
+        {
+            var pixel = _image[x, y];
+            return new Color(pixel.R, pixel.G, pixel.B, pixel.A).ToArgb();
+        }
+
+        public void SetPixel(int x, int y, Color color) => _image[x, y] = new Rgba32(color.R, color.G, color.B, color.A);
 
         /// <summary>
         /// A copy stretched to the size; without filtering the nearest pixel is taken, with it pixels
@@ -185,6 +251,15 @@ namespace Android.Graphics
 
             public static CompressFormat Png { get; } = new CompressFormat();
         }
+
+        public sealed class Config : Java.Lang.Object
+        {
+            private Config()
+            {
+            }
+
+            public static Config Argb8888 { get; } = new Config();
+        }
     }
 
     public static class BitmapFactory
@@ -212,8 +287,25 @@ namespace Android.Graphics
 
 namespace Android.Graphics.Drawables
 {
+    /// <summary>
+    /// Something that can be drawn within its bounds. The stand-in's own drawables are never drawn,
+    /// faded or tinted.
+    /// </summary>
     public abstract class Drawable : Java.Lang.Object
     {
+        private protected const string NotUsed = "The app does not draw, fade or tint this drawable.";
+
+        public Rect Bounds { get; } = new Rect();
+
+        public abstract int Opacity { get; }
+
+        public void SetBounds(int left, int top, int right, int bottom) => Bounds.Set(left, top, right, bottom);
+
+        public abstract void Draw(Canvas canvas);
+
+        public abstract void SetAlpha(int alpha);
+
+        public abstract void SetColorFilter(ColorFilter colorFilter);
     }
 
     public class ColorDrawable : Drawable
@@ -224,6 +316,14 @@ namespace Android.Graphics.Drawables
         }
 
         public Color Color { get; }
+
+        public override int Opacity => throw new NotSupportedException(NotUsed);
+
+        public override void Draw(Canvas canvas) => throw new NotSupportedException(NotUsed);
+
+        public override void SetAlpha(int alpha) => throw new NotSupportedException(NotUsed);
+
+        public override void SetColorFilter(ColorFilter colorFilter) => throw new NotSupportedException(NotUsed);
     }
 
     public class ShapeDrawable : Drawable
@@ -233,6 +333,14 @@ namespace Android.Graphics.Drawables
         }
 
         public Paint Paint { get; } = new Paint();
+
+        public override int Opacity => throw new NotSupportedException(NotUsed);
+
+        public override void Draw(Canvas canvas) => throw new NotSupportedException(NotUsed);
+
+        public override void SetAlpha(int alpha) => throw new NotSupportedException(NotUsed);
+
+        public override void SetColorFilter(ColorFilter colorFilter) => throw new NotSupportedException(NotUsed);
     }
 
     /// <summary>
@@ -250,6 +358,14 @@ namespace Android.Graphics.Drawables
         public int NumberOfLayers => _layers.Length;
 
         public Drawable GetDrawable(int index) => _layers[index];
+
+        public override int Opacity => throw new NotSupportedException(NotUsed);
+
+        public override void Draw(Canvas canvas) => throw new NotSupportedException(NotUsed);
+
+        public override void SetAlpha(int alpha) => throw new NotSupportedException(NotUsed);
+
+        public override void SetColorFilter(ColorFilter colorFilter) => throw new NotSupportedException(NotUsed);
     }
 }
 

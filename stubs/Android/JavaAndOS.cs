@@ -140,6 +140,11 @@ namespace Android
     /// </summary>
     public static class Resource
     {
+        public static class Drawable
+        {
+            public const int IcMenuMyLocation = 17301575;
+        }
+
         public static class Id
         {
             public const int Home = 16908332;

@@ -1,7 +1,7 @@
 // Stands in for Plugin.CurrentActivity, Plugin.Permissions, Rg.Plugins.Popup and
 // Microsoft.AppCenter.Distribute, with only the members the Android head calls. Nothing in the app opens
-// a popup, so the popup stand-in leaves every back press to the activity; there is no release server,
-// so an update check finds nothing and says so on the console.
+// a popup, so the popup stand-in leaves every back press to the activity; there are no releases to
+// compare, so an update check only says on the console that it was asked for.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -82,9 +82,14 @@ namespace Rg.Plugins.Popup
         public static void Init(Context context) => Context = context;
 
         /// <summary>
-        /// Answers whether an open popup took the press; none is ever open, so the activity handles it.
+        /// Answers whether an open popup took the press; none is ever open, so the handler, when given,
+        /// runs and the answer is false.
         /// </summary>
-        public static bool SendBackPressed(Action backPressedHandler = null) => false;
+        public static bool SendBackPressed(Action backPressedHandler = null)
+        {
+            backPressedHandler?.Invoke();
+            return false;
+        }
     }
 }
 
@@ -104,7 +109,7 @@ namespace Microsoft.AppCenter.Distribute
 
         public static void CheckForUpdate()
         {
-            Console.WriteLine(_isEnabled ? "Distribute: no newer release found" : "Distribute: disabled, no update check");
+            Console.WriteLine(_isEnabled ? "Distribute: update check asked for" : "Distribute: disabled, no update check");
         }
     }
 }

@@ -82,8 +82,15 @@ namespace Enterprise.Tests.Droid
             Assert.Equal("Home", Detail.Title);
 
             _run.OnMain(() => Detail.PushAsync(new ContentPage()));
+            _run.OnMain(() => Detail.PushAsync(new ContentPage()));
+            _run.OnMain(_run.Activity.OnBackPressed);
+            Assert.Equal(2, Detail.StackDepth);
             _run.OnMain(_run.Activity.OnBackPressed);
             Assert.Equal(1, Detail.StackDepth);
+
+            _run.OnMain(() => Detail.Navigation.PushModalAsync(new ContentPage()));
+            _run.OnMain(_run.Activity.OnBackPressed);
+            Assert.Empty(Detail.Navigation.ModalStack);
 
             _run.OnMain(_run.Activity.OnBackPressed);
             Assert.Contains("Toast: Press back again to quit.", _run.Output);
@@ -108,6 +115,10 @@ namespace Enterprise.Tests.Droid
             _run.OnMain(() => handled = _run.Activity.OnOptionsItemSelected(new HomeMenuItem()));
             _run.Instrumentation.WaitForIdleSync();
             Assert.False(handled);
+            Assert.Equal(1, Detail.StackDepth);
+
+            _run.OnMain(() => Detail.PushAsync(new ContentPage()));
+            _run.OnMain(() => _run.Activity.OnOptionsItemSelected(new HomeMenuItem()));
             Assert.Equal(1, Detail.StackDepth);
         }
 

@@ -24,9 +24,8 @@ namespace Fenrelor.App.Droid.Dependency
             }
 
             Android.Graphics.Rect rect = new Android.Graphics.Rect();
-            // A throwaway TextView supplies a Paint for measuring only; it uses the default text
-            // size, not the label's font size or family.
-            TextView view = new TextView(Forms.Context);
+            // The label's own native TextView measures, in the label's font size.
+            TextView view = (TextView)((Android.Views.ViewGroup)GetOrCreateRenderer(label).View).GetChildAt(0);
             view.Paint.GetTextBounds(label.Text, 0, label.Text?.Length ?? 0, rect);
 
             // Converts measured pixels to scaled units; e.g. 90 px at ScaledDensity 3 gives 30.

@@ -23,13 +23,13 @@ namespace Fenrelor.App.Droid.Effects
                 var shadowEffect = (Fenrelor.App.Controls.ShadowEffect)Element.Effects.FirstOrDefault(e => e is Fenrelor.App.Controls.ShadowEffect);
                 if (shadowEffect != null)
                 {
+                    var density = Control.Resources.DisplayMetrics.Density;
                     var radius = shadowEffect.Radius;
                     var distanceX = shadowEffect.DistanceX;
                     var distanceY = shadowEffect.DistanceY;
                     var color = shadowEffect.Color.ToAndroid();
-                    // Unlike LabelShadowEffect, the distances are passed in raw pixels without
-                    // density scaling.
-                    button.SetShadowLayer(radius, distanceX, distanceY, color);
+                    // As in LabelShadowEffect, DistanceX 2 at density 3 gives 6 px.
+                    button.SetShadowLayer(radius, distanceX * density, distanceY * density, color);
                 }
             }
             catch

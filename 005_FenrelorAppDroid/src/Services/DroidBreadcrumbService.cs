@@ -22,13 +22,15 @@ namespace Fenrelor.App.Droid.Services
         public override IBinder OnBind(Intent intent) => null;
 
         /// <summary>
-        /// A foreground start must show the ongoing notification first; only then does the app hear
-        /// that the service is listening.
+        /// A foreground start must show the ongoing notification first, on a channel created before
+        /// and with a small icon; only then does the app hear that the service is listening.
         /// </summary>
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
         {
+            ((NotificationManager)GetSystemService(NotificationService)).CreateNotificationChannel(new NotificationChannel(NotificationChannelId, "Breadcrumbs", NotificationImportance.Low));
             var notification = new Notification.Builder(this, NotificationChannelId)
                 .SetContentTitle("Breadcrumbs")
+                .SetSmallIcon(Android.Resource.Drawable.IcMenuMyLocation)
                 .Build();
             StartForeground(ServiceRunningNotificationId, notification);
             App.IoCContainer.Resolve<IBreadcrumbService>().StartListening();

@@ -7,6 +7,7 @@ using Android.App;
 using Android.Content;
 using Android.Gms.Common;
 using Android.Gms.Location;
+using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Views.InputMethods;
 using Autofac;
@@ -16,6 +17,7 @@ using Fenrelor.App.Common;
 using Fenrelor.App.Droid;
 using Fenrelor.App.Droid.Dependency;
 using Fenrelor.App.Droid.Drawables;
+using Fenrelor.App.Droid.Services;
 using Fenrelor.App.Helpers;
 using Fenrelor.App.Interfaces;
 using Fenrelor.App.Modules.Shared.Views;
@@ -67,6 +69,7 @@ namespace Enterprise.Tests.Droid
         [Fact]
         public async Task BreadCrumbService_StopsOnlyWhatItStartedAndRestartsTrackingEachStep()
         {
+            Assert.Throws<InvalidOperationException>(() => new DroidBreadcrumbService().StartForeground(1, new Notification.Builder(_activity, "no-channel").Build()));
             var processor = DependencyService.Get<IBreadCrumbProcessor>();
             var breadcrumbs = App.IoCContainer.Resolve<IBreadcrumbService>();
             var console = new StringWriter();
@@ -199,11 +202,13 @@ namespace Enterprise.Tests.Droid
         public void CalculateWidth_GivesTheLabelsTextWidthInScaledUnits(string text, float scaledDensity, double expected)
         {
             var metrics = Android.Content.Res.Resources.System.DisplayMetrics;
+            var service = DependencyService.Get<ITextWidthService>();
             metrics.ScaledDensity = scaledDensity;
             try
             {
                 // 5 letters of 14 sp text at the stand-in's 0.6 advance, at any density.
-                Assert.Equal(expected, DependencyService.Get<ITextWidthService>().CalculateWidth(text == null ? null : new Label { Text = text }));
+                Assert.Equal(expected, service.CalculateWidth(text == null ? null : new Label { Text = text }));
+                Assert.True(service.CalculateWidth(new Label { Text = "Work orders", FontSize = 24 }) > service.CalculateWidth(new Label { Text = "Work orders", FontSize = 12 }));
             }
             finally
             {
@@ -234,6 +239,19 @@ namespace Enterprise.Tests.Droid
 
             _instrumentation.WaitForIdleSync();
             Assert.Equal(new[] { null, expected }, BadgeTexts());
+        }
+
+        [Fact]
+        public void BadgeDrawable_FillsItsCircleAtTheTopRightAndCentresItsTextOnIt()
+        {
+            var bitmap = Bitmap.CreateBitmap(40, 40, Bitmap.Config.Argb8888);
+            var canvas = new Canvas(bitmap);
+            var badge = new BadgeDrawable("3", Color.Red.ToAndroid(), Color.White.ToAndroid());
+            badge.SetBounds(0, 0, 40, 40);
+
+            badge.Draw(canvas);
+
+            Assert.Equal((Color.Red.ToAndroid().ToArgb(), 0, "3"), (bitmap.GetPixel(30, 10), bitmap.GetPixel(10, 30), canvas.Texts.Single()));
         }
 
         [Fact]

@@ -30,13 +30,13 @@ namespace Enterprise.Tests.Droid
             => (T)((ViewGroup)Platform.CreateRendererWithContext(element, _activity).View).GetChildAt(0);
 
         [Fact]
-        public void ButtonShadowEffect_GivesTheNativeButtonTheShadowLayer()
+        public void ButtonShadowEffect_ScalesTheOffsetsByDensity()
         {
             var button = new Button { Effects = { new ShadowEffect { Radius = 4, DistanceX = 2, DistanceY = 3, Color = Color.Red } } };
 
             var native = Render<Android.Widget.Button>(button);
 
-            Assert.Equal((4f, 2f, 3f, Color.Red.ToAndroid().ToArgb()), (native.ShadowRadius, native.ShadowDx, native.ShadowDy, native.ShadowColor));
+            Assert.Equal((4f, 6f, 9f, Color.Red.ToAndroid().ToArgb()), (native.ShadowRadius, native.ShadowDx, native.ShadowDy, native.ShadowColor));
         }
 
         [Fact]
