@@ -54,18 +54,17 @@ namespace Fenrelor.App.Droid.Drawables
 
         /// <summary>
         /// Shows the badge on the item's icon, in place of any badge it already has, or takes the badge
-        /// off again when <paramref name="showBadge"/> is false. An item without an icon gets a blank one
-        /// under the badge, taken off with it.
+        /// off again when <paramref name="showBadge"/> is false. An item without an icon shows the badge
+        /// alone.
         /// </summary>
         public static void SetBadgeText(Context context, IMenuItem item, bool showBadge, string text, Color backgroundColor, Color textColor)
         {
-            var icon = item.Icon is LayerDrawable layers && layers.NumberOfLayers == 2 && layers.GetDrawable(1) is BadgeDrawable
-                ? layers.GetDrawable(0)
+            var icon = item.Icon is LayerDrawable layers && layers.GetDrawable(layers.NumberOfLayers - 1) is BadgeDrawable
+                ? (layers.NumberOfLayers == 2 ? layers.GetDrawable(0) : null)
                 : item.Icon;
+            var badge = new BadgeDrawable(text, backgroundColor, textColor);
 
-            item.SetIcon(showBadge
-                ? new LayerDrawable(new Drawable[] { icon ?? new ColorDrawable(Color.Transparent), new BadgeDrawable(text, backgroundColor, textColor) })
-                : icon is ColorDrawable blank && blank.Color.ToArgb() == 0 ? null : icon);
+            item.SetIcon(showBadge ? new LayerDrawable(icon == null ? new Drawable[] { badge } : new[] { icon, badge }) : icon);
         }
     }
 }

@@ -53,7 +53,7 @@ namespace Enterprise.Tests.Droid
         }
 
         private static string[] BadgeTexts() => Enumerable.Range(0, MainActivity.ToolbarMenu.Size())
-            .Select(i => ((MainActivity.ToolbarMenu.GetItem(i).Icon as LayerDrawable)?.GetDrawable(1) as BadgeDrawable)?.Text).ToArray();
+            .Select(i => (MainActivity.ToolbarMenu.GetItem(i).Icon is LayerDrawable layers ? layers.GetDrawable(layers.NumberOfLayers - 1) as BadgeDrawable : null)?.Text).ToArray();
 
         [Fact]
         public void DismissKeyboard_HidesTheKeyboardOfTheCurrentActivity()
