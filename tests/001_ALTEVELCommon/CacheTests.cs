@@ -38,7 +38,7 @@ namespace Enterprise.Tests.Common
         }
 
         [Fact]
-        public void DistributedFlush_SetEvictsKeyOnOtherInstanceOnly()
+        public void DistributedFlush_SetAndRemoveEvictKeyOnOtherInstanceOnly()
         {
             var bus = new Bus();
             var first = new InMemoryRefreshCacheWithDistributedFlush(bus, bus, NullLogger<InMemoryRefreshCacheWithDistributedFlush>.Instance) { InstanceIdentifier = "NodeA" };
@@ -46,10 +46,15 @@ namespace Enterprise.Tests.Common
             first.GetOrAdd("Shared", () => 1);
             second.GetOrAdd("Shared", () => 1);
 
+            first.GetOrAdd("Site:1", () => 1);
+            second.GetOrAdd("Site:1", () => 1);
+
             first.Set("Shared", 2);
+            first.Remove("Site:1");
 
             Assert.Equal(2, first.GetOrAdd("Shared", () => 3));
             Assert.Equal(3, second.GetOrAdd("Shared", () => 3));
+            Assert.Equal(3, second.GetOrAdd("Site:1", () => 3));
         }
 
         /// <summary>

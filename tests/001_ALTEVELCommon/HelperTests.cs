@@ -40,6 +40,14 @@ namespace Enterprise.Tests.Common
             Assert.Equal("none", ((UserType)99).GetNameOrDefault("none"));
             Assert.Throws<KeyNotFoundException>(() => ((UserType)99).GetName());
             Assert.Throws<ArgumentException>(() => EnumHelpers.GetNamedValues<int>());
+            Assert.Equal(new[] { 0, 1 }, EnumHelpers.GetNamedValues<AliasedState>().Keys);
+        }
+
+        private enum AliasedState
+        {
+            Open,
+            Closed,
+            Done = Closed
         }
 
         [Fact]

@@ -55,9 +55,8 @@ namespace ALTEVEL.Common.Cache
                 return;
             }
 
-            // The message is expected as identifier:key, so a colon in either part makes the
-            // message fail this check and it is ignored.
-            var messageSplit = message.Split(':');
+            // The message is identifier:key; only the first colon splits, so a key may hold colons.
+            var messageSplit = message.Split(new[] { ':' }, 2);
 
             if (messageSplit.Length != 2 || string.Equals(messageSplit[0], InstanceIdentifier, StringComparison.OrdinalIgnoreCase)) //Don't remove cacheKeys from ourself (this instance updated it, so it's up to date)
             {

@@ -25,6 +25,7 @@ namespace ALTEVEL.Common.Helpers
             return Cache.Value.GetOrAdd(type, enumType =>
                 enumType.GetEnumValues()
                     .Cast<object>()
+                    .Distinct()
                     .ToDictionary(key => Convert.ToInt32(key), val => enumType.GetEnumName(val)));
         }
     }
