@@ -125,6 +125,7 @@ namespace Enterprise.Tests.QueryableFilter
             ["bytes null"] = p => p.Filter(Bytes(null, ByteMatch.IsNull), "Kind"),
             ["bytes not null"] = p => p.Filter(Bytes(null, ByteMatch.IsNotNull), "Kind"),
             ["or byte"] = p => p.Filter(Int(2), "Count").Filter(Bytes(3, ByteMatch.Equals, true).Filters[0], "Kind"),
+            ["or byte not equal"] = p => p.Filter(Int(2), "Count").Filter(Bytes(1, ByteMatch.DoesNotEqual, true).Filters[0], "Kind"),
             ["date range or"] = p => p.Filter(Int(4), "Count").Filter(Range(2, 3, true), "Created"),
             ["doubles >"] = p => p.Filter(Doubles(2.5, NumberMatch.IsGreaterThan), "Cost"),
             ["doubles >="] = p => p.Filter(Doubles(2.5, NumberMatch.IsGreaterThanOrEqualTo), "Cost"),
@@ -171,6 +172,7 @@ namespace Enterprise.Tests.QueryableFilter
         [InlineData("bytes null", "2")]
         [InlineData("bytes not null", "1,3,4")]
         [InlineData("or byte", "2,3")]
+        [InlineData("or byte not equal", "2,3")]
         [InlineData("date range or", "2,3,4")]
         [InlineData("doubles >", "3,4")]
         [InlineData("doubles >=", "2,3,4")]
@@ -204,6 +206,8 @@ namespace Enterprise.Tests.QueryableFilter
             ["guids not"] = q => q.Filter(Guids(3, true), "SubId"),
             ["double"] = q => q.Filter(new DoubleFilter(Sort) { MatchType = NumberMatch.IsLessThan, Value = 3.5 }, "Cost"),
             ["int"] = q => q.Filter(new IntFilter(Sort) { MatchType = NumberMatch.DoesNotEqual, Value = 2 }, "Count"),
+            ["bare int"] = q => q.Filter(new IntFilter(Sort) { Value = 2 }, "Count"),
+            ["bare text"] = q => q.Filter(new StringFilter(Sort) { Value = "ph" }, "Name"),
             ["begins"] = q => q.Filter(Text("Al", Match.BeginsWith), "Name"),
             ["contains"] = q => q.Filter(Text("ph", Match.Contains), "Name"),
             ["not contains"] = q => q.Filter(Text("ph", Match.DoesNotContain), "Name"),
@@ -223,6 +227,8 @@ namespace Enterprise.Tests.QueryableFilter
         [InlineData("guids not", "1,2,4")]
         [InlineData("double", "1,2")]
         [InlineData("int", "1,3,4")]
+        [InlineData("bare int", "2")]
+        [InlineData("bare text", "1,4")]
         [InlineData("begins", "1,4")]
         [InlineData("contains", "1,4")]
         [InlineData("not contains", "2,3")]
@@ -247,7 +253,7 @@ namespace Enterprise.Tests.QueryableFilter
         }
 
         [Fact]
-        public void FilteredOrderBy_OrdersBySortIndexThenNext()
+        public void FilteredOrderBy_OrdersBySortIndexThenNext_SkipsSwitchedOffSort()
         {
             var sort = new SortOptions();
             var active = new BoolFilter(sort);
@@ -266,6 +272,11 @@ namespace Enterprise.Tests.QueryableFilter
             }
 
             Assert.Equal("4,2,3,1", Row.Ids(ordered));
+
+            firstSortApplied = false;
+            var switchedOff = QueryableFilterExtensions.FilteredOrderBy((IOrderedQueryable<Row>)Row.All.AsQueryable(),
+                ref firstSortApplied, false, 0, true, 0, (Row r) => r.Cost);
+            Assert.Equal("1,2,3,4", Row.Ids(switchedOff));
         }
     }
 }

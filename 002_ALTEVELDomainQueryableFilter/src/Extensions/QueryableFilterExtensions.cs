@@ -20,7 +20,7 @@ namespace ALTEVEL.Domain.QueryableFilter.Extensions
         public static IOrderedQueryable<T> FilteredOrderBy<T, TKey>(IOrderedQueryable<T> orderedSource, ref bool firstSortApplied, bool? sortBy, int? sortByIndex, bool? sortDescending, int filterIndex, Expression<Func<T, TKey>> orderByExpression)
         {
             //Don't sort on this field
-            if (!sortBy.HasValue || !sortByIndex.HasValue || !sortDescending.HasValue || orderByExpression == null || sortByIndex != filterIndex)
+            if (!sortBy.HasValue || !sortBy.Value || !sortByIndex.HasValue || !sortDescending.HasValue || orderByExpression == null || sortByIndex != filterIndex)
                 return orderedSource;
             else if (firstSortApplied)
                 return sortDescending.Value ? Queryable.ThenByDescending(orderedSource, orderByExpression) : Queryable.ThenBy(orderedSource, orderByExpression);

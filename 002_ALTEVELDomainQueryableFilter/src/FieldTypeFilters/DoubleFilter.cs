@@ -9,6 +9,7 @@ namespace ALTEVEL.Domain.QueryableFilter.FieldTypeFilters
 
         public DoubleFilter(SortOptions sortOptions) : base(sortOptions)
         {
+            MatchType = FilterMatchType.NotSet;
         }
 
         /// <summary>

@@ -9,6 +9,7 @@ namespace ALTEVEL.Domain.QueryableFilter.FieldTypeFilters
 
         public IntFilter(SortOptions sortOptions) : base(sortOptions)
         {
+            MatchType = FilterMatchType.NotSet;
         }
 
         public void SetValue(string value, FilterMatchType matchType, bool isOrConditional = false)

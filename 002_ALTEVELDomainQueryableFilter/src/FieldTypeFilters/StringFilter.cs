@@ -10,6 +10,7 @@ namespace ALTEVEL.Domain.QueryableFilter.FieldTypeFilters
         public StringFilter(SortOptions sortOptions) : base(sortOptions)
         {
             _value = null;
+            MatchType = FilterMatchType.NotSet;
         }
 
         /// <summary>
