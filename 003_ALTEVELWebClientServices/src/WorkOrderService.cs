@@ -104,15 +104,14 @@ namespace ALTEVEL.Web.Client.Services
 
         public async Task<WOLabor[]> AddWoLabors(WOLabor[] labors)
         {
-            // Posts to the same route as AddWorkOrderV2, with a labour array as the body.
-            // AddWoEquipment does the same with an equipment array.
-            var response = await Post("api/v2/workorders", labors);
+            // Each labour record carries its own work order id.
+            var response = await Post("api/v2/wolabors", labors);
             return JsonConvert.DeserializeObject<WOLabor[]>(await response.Content.ReadAsStringAsync());
         }
 
         public async Task<WOToolCrib[]> AddWoEquipment(WOToolCrib[] equipment)
         {
-            var response = await Post("api/v2/workorders", equipment);
+            var response = await Post("api/v2/wotoolcribs", equipment);
             return JsonConvert.DeserializeObject<WOToolCrib[]>(await response.Content.ReadAsStringAsync());
         }
 

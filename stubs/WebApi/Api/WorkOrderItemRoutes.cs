@@ -1,6 +1,6 @@
-// Stand-in for the product's web API: the tasks, parts, labour, media and meter readings of work
-// orders, over the store's "wotasks", "woparts", "wolabors", "media" and "meterreadings"; each item
-// holds its WorkOrderId.
+// Stand-in for the product's web API: the tasks, parts, labour, equipment, media and meter readings
+// of work orders, over the store's "wotasks", "woparts", "wolabors", "wotoolcribs", "media" and
+// "meterreadings"; each item holds its WorkOrderId.
 using Newtonsoft.Json.Linq;
 
 namespace WebApi.Stub
@@ -37,6 +37,10 @@ namespace WebApi.Stub
                 Api.Found(Update(id, "wolabors", "WOLaborId", laborId, await Api.ReadBody(request))));
             api.MapDelete("wolabors/{laborId:long}", (long laborId) =>
                 store.Remove("wolabors", "WOLaborId", laborId) ? Results.Ok() : Results.NotFound());
+            api.MapPost("v2/wolabors", async (HttpRequest request) =>
+                AddEach((JArray)await Api.ReadBody(request), "wolabors", "WOLaborId"));
+            api.MapPost("v2/wotoolcribs", async (HttpRequest request) =>
+                AddEach((JArray)await Api.ReadBody(request), "wotoolcribs", "WOToolCribId"));
 
             api.MapGet("workorders/{id:long}/media", (long id) => Api.Found(Items(id, "media")));
             api.MapPost("workorders/{id:long}/media", async (long id, HttpRequest request) =>
@@ -71,6 +75,18 @@ namespace WebApi.Stub
                 item[WorkOrderRoutes.WorkOrderId] = workOrderId;
                 return Store.Shared.Add(kind, idName, item);
             }));
+        }
+
+        /// <summary>
+        /// Adds items that each carry their own work order id; not found when one of those is unknown.
+        /// </summary>
+        private static IResult AddEach(JArray items, string kind, string idName)
+        {
+            if (items.Any(item => Items((long)item[WorkOrderRoutes.WorkOrderId], kind) == null))
+            {
+                return Results.NotFound();
+            }
+            return Api.Json(new JArray(items.Children<JObject>().Select(item => Store.Shared.Add(kind, idName, item))));
         }
 
         /// <summary>

@@ -35,10 +35,6 @@ namespace WebApi.Stub
             api.MapPost("v2/workorders", async (HttpRequest request) =>
             {
                 var body = await Api.ReadBody(request);
-                if (body is JArray items)
-                {
-                    return AddEach(items);
-                }
                 var includeNulls = IncludeNulls((JObject)body);
                 return Api.Json(store.Add(WorkOrders, WorkOrderId, (JObject)body), includeNulls);
             });
@@ -135,19 +131,6 @@ namespace WebApi.Stub
         {
             var workOrder = Store.Shared.Get(WorkOrders, WorkOrderId, id);
             return (string)workOrder?["Requester"] == Api.Subject(context) ? workOrder : null;
-        }
-
-        /// <summary>
-        /// Labour or equipment entries, each carrying its work order id, told apart by their id field.
-        /// </summary>
-        private static IResult AddEach(JArray items)
-        {
-            var (kind, idName) = items.First?["WOLaborId"] != null ? ("wolabors", "WOLaborId") : ("wotoolcribs", "WOToolCribId");
-            if (items.Any(item => Store.Shared.Get(WorkOrders, WorkOrderId, (long)item[WorkOrderId]) == null))
-            {
-                return Results.NotFound();
-            }
-            return Api.Json(new JArray(items.Select(item => Store.Shared.Add(kind, idName, (JObject)item))));
         }
 
         /// <summary>
