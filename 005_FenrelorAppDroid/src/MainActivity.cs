@@ -195,8 +195,12 @@ namespace Fenrelor.App.Droid
             DependencyService.Get<IBreadCrumbProcessor>()?.StopBreadCrumbService();
             base.OnDestroy();
             // The process is killed once the activity is destroyed, so the next launch starts from
-            // a fresh process with no static state left over.
-            Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
+            // a fresh process with no static state left over. A configuration change that Android
+            // recreates the activity for keeps the process.
+            if (!IsChangingConfigurations)
+            {
+                Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
+            }
         }
 
         public override bool OnOptionsItemSelected(IMenuItem item)

@@ -58,6 +58,12 @@ namespace Android.App
         public bool IsFinishing { get; private set; }
 
         /// <summary>
+        /// True while Android destroys the activity to create it anew for a configuration change;
+        /// stand-in state, set by the caller that plays that change.
+        /// </summary>
+        public bool IsChangingConfigurations { get; set; }
+
+        /// <summary>
         /// Stand-in state: the intents started for a result, with their request codes, oldest first.
         /// </summary>
         public IReadOnlyList<(Intent Intent, int RequestCode)> StartedForResult => _startedForResult;

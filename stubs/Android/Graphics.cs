@@ -227,6 +227,11 @@ namespace Android.Graphics
             return new Bitmap(src._image.Clone(c => c.Resize(dstWidth, dstHeight, sampler)));
         }
 
+        /// <summary>
+        /// Frees the pixels; the bitmap can't be drawn or read after this.
+        /// </summary>
+        public void Recycle() => _image.Dispose();
+
         public bool Compress(CompressFormat format, int quality, Stream stream)
         {
             if (format == CompressFormat.Jpeg)

@@ -150,7 +150,7 @@ namespace Enterprise.Tests.Droid
         }
 
         [Fact]
-        public async Task PermissionsAreForwarded_DestroyStopsTheBreadcrumbServiceAndKillsTheProcess()
+        public async Task PermissionsAreForwarded_DestroyStopsTheBreadcrumbServiceAndKillsTheProcessUnlessRecreated()
         {
             _run.Create();
             _run.OnMain(() => _run.Activity.OnRequestPermissionsResult(1, new[] { "android.permission.CAMERA" }, new[] { Permission.Denied }));
@@ -159,6 +159,10 @@ namespace Enterprise.Tests.Droid
             await DependencyService.Get<IBreadCrumbProcessor>().StartBreadCrumbService();
             _run.Instrumentation.WaitForIdleSync();
             Assert.True(App.IoCContainer.Resolve<IBreadcrumbService>().IsListening);
+            _run.Activity.IsChangingConfigurations = true;
+            _run.OnMain(() => _run.Instrumentation.CallActivityOnDestroy(_run.Activity));
+            Assert.DoesNotContain("killed", _run.Output);
+            _run.Activity.IsChangingConfigurations = false;
             _run.OnMain(() => _run.Instrumentation.CallActivityOnDestroy(_run.Activity));
             Assert.True(SpinWait.SpinUntil(() => _run.Output.Contains($"Process {Environment.ProcessId} killed"), TimeSpan.FromSeconds(10)));
             Assert.False(App.IoCContainer.Resolve<IBreadcrumbService>().IsListening);

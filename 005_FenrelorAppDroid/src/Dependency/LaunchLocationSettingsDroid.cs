@@ -26,6 +26,7 @@ namespace Fenrelor.App.Droid.Dependency
             var pendingResult = LocationServices.SettingsApi.CheckLocationSettings(googleAPIClient, builder.Build());
             pendingResult.SetResultCallback(new ResultCallback<LocationSettingsResult>(result =>
            {
+               googleAPIClient.Disconnect();
                var status = result.Status;
                // Only ResolutionRequired is handled; all other status codes are ignored.
                switch (status.StatusCode)

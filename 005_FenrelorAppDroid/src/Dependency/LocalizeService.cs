@@ -12,7 +12,18 @@ namespace Fenrelor.App.Droid.Dependency
             var androidLocale = Java.Util.Locale.Default; // is like "de_DE"
             // .NET culture names use a hyphen instead of the underscore in Java locales.
             var netLanguage = androidLocale.ToString().Replace("_", "-"); // turns it into "de-DE"
-            var ci = new CultureInfo(netLanguage);
+            CultureInfo ci;
+
+            try
+            {
+                ci = new CultureInfo(netLanguage);
+            }
+            catch (CultureNotFoundException)
+            {
+                // A script, as in "zh_CN_#Hans", makes no .NET name; the language alone does.
+                ci = new CultureInfo(androidLocale.Language);
+            }
+
             return ci;
         }
 

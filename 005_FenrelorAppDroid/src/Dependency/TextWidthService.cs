@@ -18,7 +18,7 @@ namespace Fenrelor.App.Droid.Dependency
     {
         public double CalculateWidth(Label label)
         {
-            if (label is null)
+            if (label?.Text is null)
             {
                 return 0;
             }

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Android.Graphics;
 using Fenrelor.App.Helpers;
@@ -26,7 +27,7 @@ namespace Fenrelor.App.Droid.Helpers
             if (originalHeight > originalWidth)
             {
                 newHeight = height;
-                // A zero or negative target gives ratio 0, which collapses both dimensions to 0.
+                // A zero or negative target gives ratio 0, which collapses the image to one pixel.
                 var ratio = height > 0 ? originalHeight / height : 0;
                 newWidth = ratio > 0 ? originalWidth / ratio : 0;
             }
@@ -37,12 +38,15 @@ namespace Fenrelor.App.Droid.Helpers
                 newHeight = ratio > 0 ? originalHeight / ratio : 0;
             }
 
-            // Filtering is off, so scaling uses nearest-neighbour sampling.
-            var resizedImage = Bitmap.CreateScaledBitmap(originalImage, (int)newWidth, (int)newHeight, false);
+            // Filtering is off, so scaling uses nearest-neighbour sampling. Each side keeps at least
+            // one pixel.
+            var resizedImage = Bitmap.CreateScaledBitmap(originalImage, Math.Max(1, (int)newWidth), Math.Max(1, (int)newHeight), false);
 
             using (var ms = new MemoryStream())
             {
                 resizedImage.Compress(Bitmap.CompressFormat.Jpeg, 100, ms);
+                originalImage.Recycle();
+                resizedImage.Recycle();
                 return ms.ToArray();
             }
         }

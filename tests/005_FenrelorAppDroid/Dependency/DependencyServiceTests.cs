@@ -116,18 +116,20 @@ namespace Enterprise.Tests.Droid
         }
 
         [Theory]
-        [InlineData("fr-FR", "fr-FR")]
-        [InlineData("not a culture", "de-DE")]
-        public void Localize_SetsTheNamedCultureOrFallsBackToTheJavaDefault(string name, string expected)
+        [InlineData("fr-FR", "DE", "de-DE", "fr-FR")]
+        [InlineData("not a culture", "DE", "de-DE", "de-DE")]
+        // Java writes a script after the country, as "de_DE_#Latn".
+        [InlineData("not a culture", "DE_#Latn", "de", "de")]
+        public void Localize_SetsTheNamedCultureOrFallsBackToTheJavaDefault(string name, string javaCountry, string expectedDefault, string expected)
         {
             var localize = DependencyService.Get<ILocalize>();
             var (locale, culture, uiCulture) = (Java.Util.Locale.Default, CultureInfo.CurrentCulture, CultureInfo.CurrentUICulture);
-            Java.Util.Locale.Default = new Java.Util.Locale("de", "DE");
+            Java.Util.Locale.Default = new Java.Util.Locale("de", javaCountry);
             try
             {
                 localize.SetLocale(name);
 
-                Assert.Equal(("de-DE", expected, expected), (localize.GetDefaultCultureInfo().Name, CultureInfo.CurrentCulture.Name, localize.GetCurrentCultureInfo().Name));
+                Assert.Equal((expectedDefault, expected, expected), (localize.GetDefaultCultureInfo().Name, CultureInfo.CurrentCulture.Name, localize.GetCurrentCultureInfo().Name));
             }
             finally
             {
@@ -208,6 +210,7 @@ namespace Enterprise.Tests.Droid
             {
                 // 5 letters of 14 sp text at the stand-in's 0.6 advance, at any density.
                 Assert.Equal(expected, service.CalculateWidth(text == null ? null : new Label { Text = text }));
+                Assert.Equal(0d, service.CalculateWidth(new Label()));
                 Assert.True(service.CalculateWidth(new Label { Text = "Work orders", FontSize = 24 }) > service.CalculateWidth(new Label { Text = "Work orders", FontSize = 12 }));
             }
             finally
