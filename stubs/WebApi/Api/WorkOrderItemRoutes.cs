@@ -82,7 +82,7 @@ namespace WebApi.Stub
         /// </summary>
         private static IResult AddEach(JArray items, string kind, string idName)
         {
-            if (items.Any(item => Items((long)item[WorkOrderRoutes.WorkOrderId], kind) == null))
+            if (items.Any(item => Store.Shared.Get(WorkOrderRoutes.WorkOrders, WorkOrderRoutes.WorkOrderId, (long)item[WorkOrderRoutes.WorkOrderId]) == null))
             {
                 return Results.NotFound();
             }
