@@ -42,8 +42,7 @@ namespace ALTEVEL.Web.Client.Services
         /// </summary>
         public async Task<UserLite> GetUser(string subId)
         {
-            var response = await Get<UserLite>($"{Endpoint}/{subId}", null);
-            return response;
+            return await Get<UserLite>($"{Endpoint}/{subId}", null);
         }
     }
 }

@@ -72,34 +72,29 @@ namespace ALTEVEL.Web.Client.Services
         {
             // Uses PUT even though the method is named Add. The raw response is returned so the
             // caller can check the status.
-            var response = await Put($"{Endpoint}/{workOrderId}/woparts", parts);            
-            return response;
+            return await Put($"{Endpoint}/{workOrderId}/woparts", parts);
         }
 
         public async Task<HttpResponseMessage> AddWoLabors(long workOrderId, WOLabor[] labors)
         {
-            var response = await Put($"{Endpoint}/{workOrderId}/wolabors", labors);
-            return response;
+            return await Put($"{Endpoint}/{workOrderId}/wolabors", labors);
         }
 
         public async Task<HttpResponseMessage> AddWoLabor(long workOrderId, WOLabor labor)
         {
-            var response = await Post($"{Endpoint}/{workOrderId}/wolabors", labor);
-            return response;
+            return await Post($"{Endpoint}/{workOrderId}/wolabors", labor);
         }
 
         public async Task<HttpResponseMessage> UpdateWoLabor(long workOrderId, WOLabor labor)
         {
             // The labour id comes from the object itself. A null labor throws before any request
             // is sent. The same applies to DeleteWoLabor.
-            var response = await Put($"{Endpoint}/{workOrderId}/wolabors/{labor.WOLaborId}", labor);
-            return response;
+            return await Put($"{Endpoint}/{workOrderId}/wolabors/{labor.WOLaborId}", labor);
         }
 
         public async Task<HttpResponseMessage> DeleteWoLabor(WOLabor labor)
         {
-            var response = await Delete($"api/wolabors/{labor.WOLaborId}");
-            return response;
+            return await Delete($"api/wolabors/{labor.WOLaborId}");
         }
 
         public async Task<WOLabor[]> AddWoLabors(WOLabor[] labors)
@@ -234,11 +229,7 @@ namespace ALTEVEL.Web.Client.Services
             queryParams.Filters.Add("locationIds", locationIds);
             queryParams.Filters.Add("assetIds", assetIds);
             queryParams.Filters.Add("siteIds", siteIds);
-            var response =
-                await Get<WorkOrderCustomFields>(CustomFieldsEndpoint,
-                    queryParams);
-
-            return response;
+            return await Get<WorkOrderCustomFields>(CustomFieldsEndpoint, queryParams);
         }
 
         public async Task<PageGenericityModel<WoTypeDomainModel>> RetrieveWoTypes(int pageNumber, int pageSize, int? siteId = null)

@@ -21,8 +21,7 @@ namespace ALTEVEL.Web.Client.Services
 
         public async Task<HttpResponseMessage> AddMyRequest(WorkOrderForEdit myRequest)
         {
-            var response = await Post(Endpoint, myRequest);
-            return response;
+            return await Post(Endpoint, myRequest);
         }
 
         /// <summary>
