@@ -23,9 +23,7 @@ namespace ALTEVEL.Common
         /// <returns></returns>
         public static DateTime Now(TimeZoneInfo timeZone)
         {
-            var localTime = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, timeZone);
-
-            return localTime;
+            return TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, timeZone);
         }
 
         public static DateTime Now(string timeZoneId)
