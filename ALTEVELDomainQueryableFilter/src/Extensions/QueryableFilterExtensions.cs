@@ -144,7 +144,7 @@ namespace ALTEVEL.Domain.QueryableFilter.Extensions
             if (filter == null || !filter.IsValueSet) return source;
             else
             {
-                var menuParameter = Expression.Parameter(typeof(T));
+                var parameterExpression = Expression.Parameter(typeof(T));
                 var propertyInfo = typeof(T).GetProperty(fieldName);
                 // A nullable Guid member is matched against a List of Guid? whose type matches the
                 // member, so null entries in the filter can match null members. A non-nullable
@@ -164,36 +164,36 @@ namespace ALTEVEL.Domain.QueryableFilter.Extensions
                     if (listEquals.Any())
                     {
                         var containsCallExpr = Expression.Call(Expression.Constant(listEquals), containsMethod,
-                            Expression.Property(menuParameter, fieldName));
-                        source = source.Where(Expression.Lambda<Func<T, bool>>(containsCallExpr, menuParameter));
+                            Expression.Property(parameterExpression, fieldName));
+                        source = source.Where(Expression.Lambda<Func<T, bool>>(containsCallExpr, parameterExpression));
                     }
 
                     if (listDoesNotEqual.Any())
                     {
                         var containsCallExpr = Expression.Not(Expression.Call(Expression.Constant(listDoesNotEqual), containsMethod,
-                            Expression.Property(menuParameter, fieldName)));
-                        source = source.Where(Expression.Lambda<Func<T, bool>>(containsCallExpr, menuParameter));
+                            Expression.Property(parameterExpression, fieldName)));
+                        source = source.Where(Expression.Lambda<Func<T, bool>>(containsCallExpr, parameterExpression));
                     }
                     return source;
                 }
 
                 // Entries with a null Value are dropped here, because a non-nullable Guid member
                 // can never equal null. An all-null filter therefore leaves the query unchanged.
-                var listEqualsNullable = filter.Filters.Where(f => f.IsValueSet && f.Value != null && !f.DoesNotEqual).Select(s => s.Value.Value).ToList();
-                var listDoesNotEqualNullable = filter.Filters.Where(f => f.IsValueSet && f.Value != null && f.DoesNotEqual).Select(s => s.Value.Value).ToList();
+                var listEqualsNonNullable = filter.Filters.Where(f => f.IsValueSet && f.Value != null && !f.DoesNotEqual).Select(s => s.Value.Value).ToList();
+                var listDoesNotEqualNonNullable = filter.Filters.Where(f => f.IsValueSet && f.Value != null && f.DoesNotEqual).Select(s => s.Value.Value).ToList();
 
-                var containsMethodNullable = listEqualsNullable.GetType().GetMethod("Contains");
-                if (containsMethodNullable == null) throw new Exception("Could not find Guid 'Contains' method.");
-                if (listEqualsNullable.Any())
+                var containsMethodNonNullable = listEqualsNonNullable.GetType().GetMethod("Contains");
+                if (containsMethodNonNullable == null) throw new Exception("Could not find Guid 'Contains' method.");
+                if (listEqualsNonNullable.Any())
                 {
-                    var containsCallExpr = Expression.Call(Expression.Constant(listEqualsNullable), containsMethodNullable, Expression.Property(menuParameter, fieldName));
-                    source = source.Where(Expression.Lambda<Func<T, bool>>(containsCallExpr, menuParameter));
+                    var containsCallExpr = Expression.Call(Expression.Constant(listEqualsNonNullable), containsMethodNonNullable, Expression.Property(parameterExpression, fieldName));
+                    source = source.Where(Expression.Lambda<Func<T, bool>>(containsCallExpr, parameterExpression));
                 }
 
-                if (listDoesNotEqualNullable.Any())
+                if (listDoesNotEqualNonNullable.Any())
                 {
-                    var containsCallExpr = Expression.Not(Expression.Call(Expression.Constant(listDoesNotEqualNullable), containsMethodNullable, Expression.Property(menuParameter, fieldName)));
-                    source = source.Where(Expression.Lambda<Func<T, bool>>(containsCallExpr, menuParameter));
+                    var containsCallExpr = Expression.Not(Expression.Call(Expression.Constant(listDoesNotEqualNonNullable), containsMethodNonNullable, Expression.Property(parameterExpression, fieldName)));
+                    source = source.Where(Expression.Lambda<Func<T, bool>>(containsCallExpr, parameterExpression));
                 }
 
                 return source;
