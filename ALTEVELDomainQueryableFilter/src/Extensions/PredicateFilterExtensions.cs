@@ -13,7 +13,7 @@ namespace ALTEVEL.Domain.QueryableFilter.Extensions
         /// Each access runs a new reflection lookup for the single-string overload. Without the
         /// parameter-type array, GetMethod would be ambiguous because of the other overloads.
         /// </summary>
-        static MethodInfo StringFilterEndsWithMethodName
+        static MethodInfo StringFilterEndsWithMethod
         {
             get
             {
@@ -22,7 +22,7 @@ namespace ALTEVEL.Domain.QueryableFilter.Extensions
             }
         }
 
-        static MethodInfo StringFilterBeginsWithMethodName
+        static MethodInfo StringFilterBeginsWithMethod
         {
             get
             {
@@ -31,7 +31,7 @@ namespace ALTEVEL.Domain.QueryableFilter.Extensions
             }
         }
 
-        static MethodInfo StringFilterContainsMethodName
+        static MethodInfo StringFilterContainsMethod
         {
             get
             {
@@ -330,10 +330,10 @@ namespace ALTEVEL.Domain.QueryableFilter.Extensions
                 return runningWhereClause;
             }
 
-            BinaryExpression predicateWithNotNull =
+            BinaryExpression predicateWithNull =
                 Expression.Equal(propertyOrField, Expression.Constant(null, propertyOrField.Type));
             return AddConditionalToPredicate(runningWhereClause,
-                Expression.Lambda<Func<T, bool>>(predicateWithNotNull, parameterExpression),
+                Expression.Lambda<Func<T, bool>>(predicateWithNull, parameterExpression),
                 isOrConditional
             );
         }
@@ -964,7 +964,7 @@ namespace ALTEVEL.Domain.QueryableFilter.Extensions
             {
                 case StringFilter.FilterMatchType.BeginsWith:
                     MethodCallExpression beginsWithExpression =
-                        Expression.Call(propertyOrField, StringFilterBeginsWithMethodName, filterValue);
+                        Expression.Call(propertyOrField, StringFilterBeginsWithMethod, filterValue);
                     queryFilter = AddConditionalToPredicate(queryFilter,
                         Expression.Lambda<Func<T, bool>>(beginsWithExpression,
                             parameterExpression), false);
@@ -973,7 +973,7 @@ namespace ALTEVEL.Domain.QueryableFilter.Extensions
 
                 case StringFilter.FilterMatchType.Contains:
                     MethodCallExpression containsExpression =
-                        Expression.Call(propertyOrField, StringFilterContainsMethodName, filterValue);
+                        Expression.Call(propertyOrField, StringFilterContainsMethod, filterValue);
                     queryFilter = AddConditionalToPredicate(queryFilter,
                         Expression.Lambda<Func<T, bool>>(containsExpression,
                             parameterExpression), false);
@@ -986,7 +986,7 @@ namespace ALTEVEL.Domain.QueryableFilter.Extensions
                     BinaryExpression equalsNull =
                         Expression.Equal(propertyOrField, Expression.Constant(null, propertyOrField.Type));
                     UnaryExpression containsFilterExpressionDoesNotContain =
-                        Expression.Not(Expression.Call(propertyOrField, StringFilterContainsMethodName, filterValue));
+                        Expression.Not(Expression.Call(propertyOrField, StringFilterContainsMethod, filterValue));
 
                     queryFilter = AddConditionalToPredicate(queryFilter,
                         Expression.Lambda<Func<T, bool>>(containsFilterExpressionDoesNotContain,
@@ -1010,7 +1010,7 @@ namespace ALTEVEL.Domain.QueryableFilter.Extensions
 
                 case StringFilter.FilterMatchType.EndsWith:
                     MethodCallExpression endsWithExpression =
-                        Expression.Call(propertyOrField, StringFilterEndsWithMethodName, filterValue);
+                        Expression.Call(propertyOrField, StringFilterEndsWithMethod, filterValue);
                     queryFilter = AddConditionalToPredicate(queryFilter,
                         Expression.Lambda<Func<T, bool>>(endsWithExpression,
                             parameterExpression), false);
