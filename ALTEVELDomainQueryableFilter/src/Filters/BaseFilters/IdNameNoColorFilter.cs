@@ -7,7 +7,7 @@ namespace ALTEVEL.Domain.QueryableFilter.Filters.BaseFilters
     /// </summary>
     public class IdNameNoColorFilter : IdNameNoFilter
     {
-        public IdNameNoColorFilter(SortOptions sortoptions) : base(sortoptions)
+        public IdNameNoColorFilter(SortOptions sortOptions) : base(sortOptions)
         {
             
         }
