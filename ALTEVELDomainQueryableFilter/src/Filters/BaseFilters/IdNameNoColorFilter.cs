@@ -16,7 +16,7 @@ namespace ALTEVEL.Domain.QueryableFilter.Filters.BaseFilters
         /// Hides the base CheckNulls rather than overriding it. This version runs only when the
         /// call is made through an IdNameNoColorFilter reference.
         /// </summary>
-        public void CheckNulls()
+        public new void CheckNulls()
         {
             base.CheckNulls();
             Color = Color ?? new StringsFilter(_sortOptions);

@@ -16,7 +16,7 @@ namespace ALTEVEL.Domain.QueryableFilter.Filters.BaseFilters
         /// Hides the base method rather than overriding it. Calls through an IdNameNoFilter
         /// reference skip the category line below.
         /// </summary>
-        public void CheckNulls()
+        public new void CheckNulls()
         {
             base.CheckNulls();
             LocationStatusCategory = LocationStatusCategory ?? new BytesFilter(_sortOptions);
