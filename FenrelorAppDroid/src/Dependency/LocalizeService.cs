@@ -29,8 +29,7 @@ namespace Fenrelor.App.Droid.Dependency
 
         public CultureInfo GetCurrentCultureInfo()
         {
-            var ci = Thread.CurrentThread.CurrentUICulture;
-            return ci;
+            return Thread.CurrentThread.CurrentUICulture;
         }
 
         public void SetLocale()
