@@ -30,7 +30,7 @@ namespace Fenrelor.App.Droid.Effects
                     var color = shadowEffect.Color.ToAndroid();
                     // The offsets are scaled from density-independent units to pixels, e.g.
                     // DistanceX 2 at density 3 gives 6 px. Radius is passed unscaled.
-                    textView.SetShadowLayer(radius, (float)(distanceX * density), (float)(distanceY * density), color);
+                    textView.SetShadowLayer(radius, distanceX * density, distanceY * density, color);
                 }
             }
             catch (System.Exception ex)
