@@ -77,34 +77,34 @@ namespace Fenrelor.App.Droid.Dependency
 
         class PopupContainer : ViewGroup
         {
-            private readonly View FView;
-            private readonly IVisualElementRenderer AView;
+            private readonly View _formsView;
+            private readonly IVisualElementRenderer _renderer;
 
-            public PopupContainer(Android.Content.Context context, IVisualElementRenderer aview, View fview) : base(context)
+            public PopupContainer(Android.Content.Context context, IVisualElementRenderer renderer, View formsView) : base(context)
             {
-                FView = fview;
-                AView = aview;
+                _formsView = formsView;
+                _renderer = renderer;
 
                 // A native view can have only one parent, so it is detached first when the same
                 // view is shown again.
-                if (AView.ViewGroup.Parent != null)
-                    AView.ViewGroup.RemoveFromParent();
+                if (_renderer.ViewGroup.Parent != null)
+                    _renderer.ViewGroup.RemoveFromParent();
 
                
-                AddView(AView.ViewGroup);
+                AddView(_renderer.ViewGroup);
             }
 
             protected override void OnLayout(bool changed, int l, int t, int r, int b)
             {
                 // Pixels are converted back to Forms units before laying out the Forms view.
-                var msw = Context.FromPixels(r - l);
-                var msh = Context.FromPixels(b - t);
+                var width = Context.FromPixels(r - l);
+                var height = Context.FromPixels(b - t);
 
-                Xamarin.Forms.Layout.LayoutChildIntoBoundingRegion(FView, new Rectangle(0, 0, msw, msh));
+                Xamarin.Forms.Layout.LayoutChildIntoBoundingRegion(_formsView, new Rectangle(0, 0, width, height));
 
-                AView.UpdateLayout();
+                _renderer.UpdateLayout();
 
-                (FView as Layout)?.ForceLayout();
+                (_formsView as Layout)?.ForceLayout();
             }
 
             /// <summary>
@@ -113,8 +113,8 @@ namespace Fenrelor.App.Droid.Dependency
             /// </summary>
             protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
             {
-                var height = (int)(FView.HeightRequest * Context.Resources.DisplayMetrics.Density);
-                var width = (int)(FView.WidthRequest * Context.Resources.DisplayMetrics.Density);
+                var height = (int)(_formsView.HeightRequest * Context.Resources.DisplayMetrics.Density);
+                var width = (int)(_formsView.WidthRequest * Context.Resources.DisplayMetrics.Density);
                 SetMeasuredDimension(width, height);
             }
         }
