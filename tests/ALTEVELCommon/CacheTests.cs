@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Threading;
+using System.Threading.Tasks;
 using ALTEVEL.Common.Cache;
 using ALTEVEL.Common.PubSub;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -26,15 +26,22 @@ namespace Enterprise.Tests.Common
         }
 
         [Fact]
-        public void GetOrAdd_DueRefresh_ReturnsOldValueAndBringsNew()
+        public async Task GetOrAdd_DueRefresh_ReturnsOldValueAndBringsNew()
         {
-            var cache = new InMemoryRefreshCache { CacheRefresh = TimeSpan.FromMinutes(-1) };
-            cache.GetOrAdd("refresh", () => "old");
+            // Set, unlike a first GetOrAdd, starts no refresh of its own that could land after the new value.
+            var cache = new InMemoryRefreshCache();
+            cache.Set("refresh", "old");
+            cache.CacheRefresh = TimeSpan.FromMinutes(-1);
 
             Assert.Equal("old", cache.GetOrAdd("refresh", () => "new"));
 
             cache.CacheRefresh = TimeSpan.FromMinutes(2);
-            Assert.True(SpinWait.SpinUntil(() => cache.GetOrAdd("refresh", () => "other") == "new", 5000));
+            // Awaiting frees this thread, so the refresh queued from it need not wait for another one.
+            for (var waited = 0; waited < 30000 && cache.GetOrAdd("refresh", () => "other") != "new"; waited += 50)
+            {
+                await Task.Delay(50);
+            }
+            Assert.Equal("new", cache.GetOrAdd("refresh", () => "other"));
         }
 
         [Fact]
