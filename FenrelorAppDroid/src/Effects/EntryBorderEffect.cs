@@ -48,7 +48,7 @@ namespace Fenrelor.App.Droid.Effects
                 Control.Background = _originalDrawable;
                 Control.SetPadding(_initialSidePadding, Control.PaddingTop, _initialSidePadding, Control.PaddingBottom);
             }
-            catch (System.ObjectDisposedException e)
+            catch (System.ObjectDisposedException)
             {
 
             }

@@ -32,7 +32,7 @@ namespace Fenrelor.App.Droid.Effects
                 if (ControlEditText != null)
                     ControlEditText.Hint = _initialPlaceholder;
             }
-            catch (System.ObjectDisposedException e)
+            catch (System.ObjectDisposedException)
             {
 
             }
